@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ParameterRequirement {
+    public Parameter.TYPE paramType;
+    public int value;
+}
