@@ -1,0 +1,128 @@
+// Stand-in for the game engine: the frame loop and scene access for the host and tests
+// (not an engine API).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        public const int FrameRate = 30;
+
+        // Runs ceil(seconds * 30) frames.
+        public static void Run(float seconds)
+        {
+            int frames = (int)Math.Ceiling(seconds * FrameRate - 1e-4);
+            RunFrames(frames);
+        }
+
+        public static void RunFrames(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                Step();
+            }
+        }
+
+        // Runs frames until the condition holds (checked before each frame) or maxSeconds pass;
+        // returns whether it holds.
+        public static bool RunUntil(Func<bool> condition, float maxSeconds)
+        {
+            int frames = (int)Math.Ceiling(maxSeconds * FrameRate);
+            for (int i = 0; i < frames; i++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Step();
+            }
+            return condition();
+        }
+
+        // One frame: Start, Update, coroutines, animation events, audio, then deferred
+        // destroys and a pending scene load.
+        public static void Step()
+        {
+            EngineCore.Step();
+        }
+
+        // Does the end-of-frame work now: deferred destroys and a pending scene load.
+        public static void Flush()
+        {
+            EngineCore.EndOfFrame();
+        }
+
+        // Destroys everything (no game code runs) and clears the engine's static state, so a test
+        // can build a fresh game in the same process. Resources.RootPath is kept.
+        public static void Reset()
+        {
+            EngineCore.Reset();
+        }
+
+        // Live scene root objects, in order.
+        public static IReadOnlyList<GameObject> RootObjects
+        {
+            get { return EngineCore.roots.FindAll(g => !g.isDestroyed); }
+        }
+
+        // Every live scene object, depth first in hierarchy order (activeOnly: skip inactive subtrees).
+        public static IReadOnlyList<GameObject> AllObjects(bool activeOnly)
+        {
+            return EngineCore.AllObjects(activeOnly);
+        }
+
+        // A new object outside the scene (as a prefab asset is): never active in the hierarchy, so
+        // its components get no Awake or Update; Instantiate gives a live copy.
+        public static GameObject CreatePrefab(string name)
+        {
+            return new GameObject(name, true);
+        }
+
+        // Moves a scene root out of the scene so it serves as a prefab.
+        public static GameObject MakePrefab(GameObject go)
+        {
+            if (go.transform.parent != null)
+            {
+                go.transform.SetParent(null, false);
+            }
+            bool was = go.activeInHierarchy;
+            EngineCore.roots.Remove(go);
+            go.isPrefab = true;
+            EngineCore.prefabs.Add(go);
+            if (was)
+            {
+                EngineCore.PropagateActivation(go, false);
+            }
+            return go;
+        }
+
+        public static bool IsPrefab(GameObject go)
+        {
+            Transform t = go.transform;
+            while (t.parent != null)
+            {
+                t = t.parent;
+            }
+            return t.gameObject.isPrefab;
+        }
+
+        public static bool IsKeptOnLoad(GameObject go)
+        {
+            return EngineCore.IsKeptOnLoad(go);
+        }
+
+        // Exceptions thrown by game code that the engine caught and logged (message and stack).
+        public static IReadOnlyList<string> Errors
+        {
+            get { return EngineCore.errors; }
+        }
+
+        // Rethrow exceptions from game code instead of logging them and going on.
+        public static bool ThrowOnError
+        {
+            get { return EngineCore.throwOnError; }
+            set { EngineCore.throwOnError = value; }
+        }
+    }
+}
