@@ -718,23 +718,23 @@ public class BehaviorManager : MonoBehaviour
     /// </summary>
     public static bool IsGame(Behavior.TYPE type)
     {
-        return (type >= Behavior.TYPE.EROGAME && type <= Behavior.TYPE.GAME_SOCIAL);
+        return (type >= Behavior.TYPE.GAME_ROMANCE && type <= Behavior.TYPE.GAME_SOCIAL) || type == Behavior.TYPE.EROGAME;
     }
 
     public static bool IsGoOut(Behavior.TYPE type)
     {
-        return (type >= Behavior.TYPE.HIKIKOMORI_OUT && type <= Behavior.TYPE.MEETING);
+        return (type >= Behavior.TYPE.WALKING && type <= Behavior.TYPE.ANIMESHOP);
     }
 
     public static bool CanHealSociophobia(Behavior.TYPE type)
     {
         // Going-out behaviors never count. A job counts unless the current job is in the NEET
         // category.
-        if (type >= Behavior.TYPE.HIKIKOMORI_OUT && type <= Behavior.TYPE.MEETING) return false;
+        if (type >= Behavior.TYPE.WALKING && type <= Behavior.TYPE.ANIMESHOP) return false;
         if (type == Behavior.TYPE.JOB)
         {
             if (SingletonMonoBehaviour<GameController>.Instance.curJob != null &&
-                SingletonMonoBehaviour<GameController>.Instance.curJob.category == Job.CATEGORY.NEET)
+                SingletonMonoBehaviour<GameController>.Instance.curJob.category == Job.CATEGORY.HOMEWORK)
             {
                 return false;
             }

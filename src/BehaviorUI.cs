@@ -333,7 +333,7 @@ public class BehaviorUI : MonoBehaviour
 		if (selectedBehavior.HasSubItems())
 		{
 			selectWindow.HideSlideL(new GeneralCallback(() => {
-				ShowSubItems(selectedBehavior.GetSubItems());
+				ShowSubItems(selectedBehavior.subItems);
 				selectWindow.ShowSlideR(new GeneralCallback(() => {
 					curLevel = 2;
 				}));

@@ -44,7 +44,7 @@ public class ContinueBubble : MonoBehaviour
 
 	public void Hide()
 	{
-		gameObject.SetActive(true);
+		gameObject.SetActive(false);
 	}
 
 	public void OnAnimationEnded()

@@ -111,6 +111,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 	public enum DIRECTION2D
 	{
 		FRONT,
+		CENTER = FRONT,
 		LEFT,
 		RIGHT
 	}
@@ -1264,10 +1265,10 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 					Parameter.TYPE type = item2.parameter.type;
 					switch (type)
 					{
-						case Parameter.TYPE.ROOM_RICHNESS:
-						case Parameter.TYPE.KITCHEN_RICHNESS:
-						case Parameter.TYPE.BATH_RICHNESS:
-						case Parameter.TYPE.TOILET_RICHNESS:
+						case Parameter.TYPE.LIVING_MESS:
+						case Parameter.TYPE.KITCHEN_MESS:
+						case Parameter.TYPE.BATH_MESS:
+						case Parameter.TYPE.TOILET_MESS:
 							// UpdateRoom can run once for each room parameter that changed in this
 							// tick.
 							lifeScene.UpdateRoom();
@@ -1382,7 +1383,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		foreach (ParameterControl control in parameterControls)
 		{
-			if (control.costType != ParameterControl.COST_TYPE.PER_TIME)
+			if (control.costType != ParameterControl.COST_TYPE.BY_TIME)
 			{
 				continue;
 			}
@@ -1418,7 +1419,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		foreach (ParameterControl control in behavior.parameterControls)
 		{
-			if (control.costType != ParameterControl.COST_TYPE.PER_TIME)
+			if (control.costType != ParameterControl.COST_TYPE.BY_TIME)
 			{
 				continue;
 			}
@@ -1750,7 +1751,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 			{
 				return false;
 			}
-			if (curJob.category == Job.CATEGORY.COMPANY)
+			if (curJob.category == Job.CATEGORY.ARBEIT)
 			{
 				return true;
 			}
@@ -1898,7 +1899,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		if (!suspend && !variableManager.GetFlagValueByName("FirstParameterLimitFinished"))
 		{
 			endScenarioCallback = callback;
-			scenarioManager.StartScenario("first_parameter_\u202Blimit", false);
+			scenarioManager.StartScenario("first_parameter_limit", false);
 		}
 		else
 		{
@@ -2194,7 +2195,9 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		}
 		else
 		{
-			callback(scheduleManager.AddScheduleToLast(behavior, out ScheduleItem[] removed), removed);
+			ScheduleItem scheduleItem = scheduleManager.AddScheduleToLast(behavior, out ScheduleItem[] removed);
+			scheduleItem.additionalText = job.ID;
+			callback(scheduleItem, removed);
 		}
 	}
 

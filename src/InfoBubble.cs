@@ -60,7 +60,7 @@ public class InfoBubble : MonoBehaviour
 
     public void Hide()
     {
-        gameObject.SetActive(true);
+        gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -1595,7 +1595,7 @@ public class LifeScene : SceneBase, MiniGameOwner
             }
             // A shift that is still running from the EXTRA category counts as at work, so thirst
             // and toilet needs are met in place without interrupting it.
-            bool atWork = curJob != null && curJob.category == Job.CATEGORY.EXTRA && !endBehavior;
+            bool atWork = curJob != null && curJob.category == Job.CATEGORY.ARBEIT && !endBehavior;
             // 収入処理
             if (endBehavior && curJob != null)
             {
@@ -2444,7 +2444,7 @@ public class LifeScene : SceneBase, MiniGameOwner
         switch (type)
         {
             case GameController.TRANFORM_TYPE.WALK:
-            case GameController.TRANFORM_TYPE.BIKE:
+            case GameController.TRANFORM_TYPE.BICYCLE:
                 SetBG("BG_town", animation);
                 break;
             case GameController.TRANFORM_TYPE.TRAIN:

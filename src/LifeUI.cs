@@ -989,7 +989,7 @@ public class LifeUI : MonoBehaviour
     {
         while (paramBubbles.Count > 0)
         {
-            Component comp = paramBubbles[0];
+            var comp = paramBubbles[0];
             paramBubbles.RemoveAt(0);
             comp.transform.SetParent(null);
             Destroy(comp.gameObject);
@@ -1026,7 +1026,7 @@ public class LifeUI : MonoBehaviour
     {
         while (xpBubbles.Count > 0)
         {
-            Component comp = xpBubbles[0];
+            var comp = xpBubbles[0];
             xpBubbles.RemoveAt(0);
             comp.transform.SetParent(null);
             Destroy(comp.gameObject);
@@ -1849,7 +1849,7 @@ public class LifeUI : MonoBehaviour
         });
     }
 
-    public void ShowTelop(string str, bool blink, float duration)
+    public void ShowTelop(string str, bool blink, float duration = 0f)
     {
         telop.Show(str, blink, duration);
     }
@@ -1881,10 +1881,10 @@ public class LifeUI : MonoBehaviour
             {
                 switch (paramType)
                 {
-                    case Parameter.TYPE.CLEANLINESS:
-                    case Parameter.TYPE.MONEY:
-                    case Parameter.TYPE.HEALTH:
-                    case Parameter.TYPE.ORNAMENTALITY:
+                    case Parameter.TYPE.LIVING_MESS:
+                    case Parameter.TYPE.KITCHEN_MESS:
+                    case Parameter.TYPE.BATH_MESS:
+                    case Parameter.TYPE.TOILET_MESS:
                         type_equal = true;
                         break;
                 }
@@ -1898,9 +1898,9 @@ public class LifeUI : MonoBehaviour
 
                 // 「満足度」「好感度」「運動能力」「身体調子」はメーターの位置を下げる
                 Parameter.GROUP paramGroup = gameController.parameterManager.GetParamererGroup(paramType);
-                // SYSTEM and VISUAL group bubbles move up by 50, and alternate meters by another
+                // NONE and VISUAL group bubbles move up by 50, and alternate meters by another
                 // 25. Example: both give +75.
-                if (paramGroup == Parameter.GROUP.SYSTEM || paramGroup == Parameter.GROUP.VISUAL)
+                if (paramGroup == Parameter.GROUP.NONE || paramGroup == Parameter.GROUP.VISUAL)
                 {
                     pos.y += LOWER_PARAMETER_OFFSET;
                 }

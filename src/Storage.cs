@@ -151,7 +151,7 @@ public class Storage : MonoBehaviour
             }
         }
 
-        // SINGLE and INFINITE items, and MULTIPLE items with no stack to merge into, always get a
+        // INDEPENDENT and INFINITE items, and MULTIPLE items with no stack to merge into, always get a
         // new entry.
         items.Add(new StorageItem(item, count, curDay));
     }
@@ -171,7 +171,7 @@ public class Storage : MonoBehaviour
 
             if (storageItem.ID == item.ID)
             {
-                if (storageItem.item.countType == Item.COUNT_TYPE.SINGLE)
+                if (storageItem.item.countType == Item.COUNT_TYPE.INDEPENDENT)
                 {
                     // No return here, so the loop goes on with the element that shifted into index
                     // i; ID matches are expected to be unique.
@@ -231,7 +231,7 @@ public class Storage : MonoBehaviour
                     }
                 }
 
-                if (storageItem.item.countType == Item.COUNT_TYPE.SINGLE)
+                if (storageItem.item.countType == Item.COUNT_TYPE.INDEPENDENT)
                 {   //主に調理器具用
                     // Only one unit per entry, so the entry goes and the search keeps looking with
                     // the same count.
@@ -354,7 +354,7 @@ public class Storage : MonoBehaviour
             {
                 switch (storageItem.item.countType)
                 {
-                    case Item.COUNT_TYPE.SINGLE:
+                    case Item.COUNT_TYPE.INDEPENDENT:
                     case Item.COUNT_TYPE.MULTIPLE:
                         count += storageItem.count;
                         break;
@@ -402,7 +402,7 @@ public class Storage : MonoBehaviour
         {
             if (storageItem.item.category == category)
             {
-                // SINGLE and INFINITE entries count as one each.
+                // INDEPENDENT and INFINITE entries count as one each.
                 if (storageItem.item.countType == Item.COUNT_TYPE.MULTIPLE)
                 {
                     count += storageItem.count;

@@ -4,6 +4,8 @@ using UnityEngine;
 public delegate void GeneralCallback();
 public delegate void ResultCallback(bool result);
 public delegate void ListCallback(int result);
+public delegate void ScheduleCallback(ScheduleItem item, ScheduleItem[] removed);
+public delegate void LifeSceneCallback(LifeScene lifeScene);
 
 /// <summary>
 /// Small helpers shared by the scripts.

@@ -1,0 +1,7 @@
+/// <summary>
+/// Scenes whose animations a scenario drives (GameController.GetAnimationInterface, which returns
+/// none).
+/// </summary>
+public interface AnimationInterface
+{
+}
