@@ -2,8 +2,8 @@
 // the scenes; here each asset class has one file, Resources/Data/<Class>.json, an array of objects
 // with the class's serialized fields. A field that refers to another asset holds its ID (an array
 // of IDs for an array field), resolved once every file is loaded. A Sprite field holds a
-// Resources path (a blank placeholder is loaded); GameObject fields (animations, mini-games) stay
-// null since no art ships.
+// Resources path (a blank placeholder is loaded); a GameObject field (a mini-game) names a prefab
+// the host lays out in Prefabs, and stays null where no art ships (animations).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -30,6 +30,9 @@ public static class DesignerData
         public FieldInfo field;
         public JsonElement value;
     }
+
+    // Prefabs the host lays out, by the name the data gives them.
+    public static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
 
     private static readonly List<ScriptableObject> assets = new List<ScriptableObject>();
     private static readonly Dictionary<string, ScriptableObject> assetsByID = new Dictionary<string, ScriptableObject>();
@@ -182,7 +185,7 @@ public static class DesignerData
         }
     }
 
-    // An ID (or an array of IDs) of a loaded asset, or a Resources path for a Sprite.
+    // An ID (or an array of IDs) of a loaded asset, a Resources path for a Sprite, or a prefab name.
     private static object Resolve(JsonElement value, Type type)
     {
         if (type.IsArray)
@@ -200,6 +203,10 @@ public static class DesignerData
         if (type == typeof(Sprite))
         {
             return Resources.Load<Sprite>(id);
+        }
+        if (type == typeof(GameObject))
+        {
+            return Prefabs[id];
         }
         if (!assetsByID.TryGetValue(id, out ScriptableObject asset) || !type.IsInstanceOfType(asset))
         {

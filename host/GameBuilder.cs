@@ -55,6 +55,10 @@ public static class GameBuilder
         gc.milestoneManager = root.AddComponent<MilestoneManager>();
         gc.infoManager = root.AddComponent<InfoManager>();
         gc.scenarioManager = root.AddComponent<ScenarioManager>();
+        // The one mini-game prefab the data names.
+        GameObject miniGame = Prefab<MiniGame>("MiniGameTyping");
+        miniGame.GetComponent<MiniGame>().type = MiniGame.TYPE.TYPING;
+        DesignerData.Prefabs["MiniGameTyping"] = miniGame;
         DesignerData.LoadInto(gc);
 
         gc.uiManager = BuildUI(root.transform, gc);
