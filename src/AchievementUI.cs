@@ -76,13 +76,13 @@ public class AchievementUI : MonoBehaviour
                 }
                 else
                 {
-                    textValue = string.Format("{0}/{1}", info.curValue, achievement.value);
+                    textValue = string.Format("{0}/{1}", info.curValue, achievement.target);
                 }
             }
             else
             {
                 isCompleted = false;
-                textValue = string.Format("0/{0}", achievement.value);
+                textValue = string.Format("0/{0}", achievement.target);
             }
             item.Show(achievement.name, string.Format("{0}xp", achievement.xpGain), textValue, isCompleted);
         }

@@ -1528,7 +1528,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 					break;
 				case Parameter.TYPE.SOCIOPHOBIA:
 					// 対人気力（猛勉強）
-					if (!isMinus && behavior.type == Behavior.TYPE.JOB && skillManager.IsAbilityOpened(Ability.TYPE.SMALLEATER))
+					if (!isMinus && behavior.type == Behavior.TYPE.JOB && skillManager.IsAbilityOpened(Ability.TYPE.FRIENDLY))
 					{
 						if (Random.Range(0, 10) < 3)
 						{

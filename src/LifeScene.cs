@@ -669,6 +669,9 @@ public class LifeScene : SceneBase, MiniGameOwner
         // instead of restoring the phase.
         gameController.curMilestone = gameController.milestoneManager.StartMilestone(type);
         if (gameController.curMilestone == null) return;
+        // The HUD shows the new milestone and the tool buttons the last one opened.
+        gameController.uiManager.lifeUI.ShowMilestoneDescription();
+        gameController.uiManager.lifeUI.UpdateToolButtons();
         StopBGM(0.1f);
         StartPause(false);
         gameController.uiManager.ShowUIEffect(UIEffect.EX_TYPE.MILESTONE);
@@ -1559,7 +1562,11 @@ public class LifeScene : SceneBase, MiniGameOwner
             //技能の累積ポイント更新
             if (curSkill != null)
             {
-                gameController.UpdateSkillByTime(curSkill);
+                // A skill learned now ends its study with this hour (see TerminatePhase).
+                if (gameController.UpdateSkillByTime(curSkill))
+                {
+                    endBehavior = gameController.isBehaviorEnded = true;
+                }
             }
             if( endBehavior ) {
                 // The one-shot story scenarios only trigger when a behavior ends. Each needs its

@@ -68,6 +68,8 @@ public abstract class GameTest : IDisposable
     {
         Run("call TopScene OnNewGame\nwait 1");
         PlayScenario();
+        // The prologue ends by starting the first milestone; its window waits for a click.
+        Run("call MilestoneWindow OnClose");
         Engine.Run(1f);
         LifeScene lifeScene = GameController.FindLifeScene();
         Assert.NotNull(lifeScene);
