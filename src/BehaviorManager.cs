@@ -40,7 +40,8 @@ public class BehaviorManager : MonoBehaviour
     public bool[] behaviorOpened;
 
     // Start is called before the first frame update
-    void Start()
+    // (public: a new game calls it again to close what the last game opened)
+    public void Start()
     {
         // Fixed size of 44, so every TYPE value used as an index must be below 44. A larger value
         // throws here or in OpenBehavior.

@@ -528,6 +528,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		curMonth = 0;
 		curDayInMonth = 0;
+		totalDay = 0;
 
 		curXp = 0;
 
@@ -568,6 +569,19 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		curAbnormalType = Abnormal.TYPE.NONE;
 		abnormalStartTime = 0;
+
+		// What a loaded or earlier game changed in the managers goes back to its start.
+		skillManager.SkillInfoFromArray(null);
+		skillManager.AbilityOpenedFromArray(new bool[0]);
+		behaviorManager.Start();
+		destinationManager.InitOpened();
+		foreach (BillInfo billInfo in billInfos)
+		{
+			billInfo.CopyFrom(new BillInfo { billType = billInfo.billType });
+		}
+		milestoneManager.startTime = 0;
+		milestoneManager.isCompleted = false;
+		JsonReader.ReadVariable("Scenario/variable", ref variableManager);
 	}
 
 	/// <summary>

@@ -26,7 +26,6 @@ public class GameData
 	public int curXp;
 	public int cookingLevel;
 	public int tutorialFlagIndex;
-	public bool isTutorial;
 	public bool isAbilityOpened;
 	public bool isAchievementOpened;
 	public bool isDailyScheduleOpened;
@@ -90,7 +89,6 @@ public class GameData
 		curXp = gc.curXp;
 		cookingLevel = gc.cookingLevel;
 		tutorialFlagIndex = gc.tutorialFlagIndex;
-		isTutorial = gc.isTutorial;
 		isAbilityOpened = gc.isAbilityOpened;
 		isAchievementOpened = gc.isAchievementOpened;
 		isDailyScheduleOpened = gc.isDailyScheduleOpened;
@@ -150,7 +148,8 @@ public class GameData
 		gc.curXp = curXp;
 		gc.cookingLevel = cookingLevel;
 		gc.tutorialFlagIndex = tutorialFlagIndex;
-		gc.isTutorial = isTutorial;
+		// A running scenario is not saved, so a game saved in the tutorial comes back past it.
+		gc.isTutorial = false;
 		gc.isAbilityOpened = isAbilityOpened;
 		gc.isAchievementOpened = isAchievementOpened;
 		gc.isDailyScheduleOpened = isDailyScheduleOpened;

@@ -265,6 +265,7 @@ public class LifeUI : MonoBehaviour
         SetPlaySpeed(GameController.Instance.timeScale);
         waitCommandWindow.SetHidden();
 
+        ShowClock(0f);
         ShowCalender();
         ShowQuotas();
         ShowWallet();

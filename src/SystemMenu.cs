@@ -130,6 +130,9 @@ public class SystemMenu : MonoBehaviour
         popupWindow.Hide(delegate {
             Hide();
             callback(true);
+            // A tutorial (or other scenario) left running would keep the next game's scene paused;
+            // ending it also ends the tutorial.
+            if (GameController.Instance.IsScenarioOngoing()) GameController.Instance.scenarioManager.AbortScenario();
             GameController.Instance.ChangeSceneTo(GameController.SCENE_TYPE.TOP);
         });
     }
@@ -144,7 +147,12 @@ public class SystemMenu : MonoBehaviour
         // 残りのチュートリアル(シナリオ)を飛ばす
         gameController.OnSkipTutorial();
         gameController.scenarioManager.SkipScenario();
-        Close(false);
+        // The skipped scenario's StartLifeScene is not carried out: the scene waits for a command.
+        popupWindow.Hide(delegate {
+            Hide();
+            callback(true);
+            GameController.FindLifeScene().StartWaiting();
+        });
     }
 
     public void OnCancel()
