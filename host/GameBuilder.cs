@@ -162,6 +162,9 @@ public static class GameBuilder
         Inspector.FillArray(calendarUI, "dots", GameController.MAX_MONTH + 1);
         Inspector.FillArray(calendarUI, "bills", gc.bills.Length);
         Inspector.Set(calendarUI, "dotColor", Color.red);
+        // The neighbouring months' names sit on the buttons that move to them.
+        Inspector.Get<TMPro.TMP_Text>(calendarUI, "textPrev").transform.SetParent(Inspector.Get<GameObject>(calendarUI, "buttonPrev").transform, false);
+        Inspector.Get<TMPro.TMP_Text>(calendarUI, "textNext").transform.SetParent(Inspector.Get<GameObject>(calendarUI, "buttonNext").transform, false);
 
         AbilityUI abilityUI = Add<AbilityUI>(t);
         Inspector.Set(abilityUI, "AbilityItemPrefab", Prefab<AbilityItem>("AbilityItem"));
@@ -273,6 +276,7 @@ public static class GameBuilder
         Transform waitCommandWindow = Inspector.Get<PopupWindow>(lifeUI, "waitCommandWindow").transform;
         Inspector.Get<TMPro.TMP_Text>(lifeUI, "textRemain").transform.SetParent(waitCommandWindow, false);
         Inspector.Get<UnityEngine.UI.Slider>(lifeUI, "waitCommandGuage").transform.SetParent(waitCommandWindow, false);
+        Inspector.Get<TMPro.TMP_Text>(lifeUI, "textBill").transform.SetParent(Inspector.Get<PopupWindow>(lifeUI, "billPanel").transform, false);
         // Windows and slots that their Show activates.
         foreach (string field in new[] { "milestoneWindow", "skillGetWindow", "quotaBubble", "telop", "minigameHelp" })
         {

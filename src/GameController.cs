@@ -2499,7 +2499,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 				info.state = Bill.PAYMENT_STATE.DELAYED;
 				infraAvailable[i] = true;
 			}
-			else if (info.lastPayedMonth + bill.delayMonth == limitMonth + 1)
+			else if (info.lastPayedMonth + bill.delayMonth == limitMonth - 1)
 			{
 				// The expiry day wraps into the next month. For example, payDay 29 gives 30, which
 				// becomes 0.
@@ -2580,10 +2580,10 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 			info.lastPayedMonth++;
 			info.dayPayed = totalDay;
 
-			// Here the target is one month ahead of curMonth, plus one more once the pay day has
-			// passed. For example, curMonth 1 with curDayInMonth 12 and payDay 10 gives 3.
-			int limitMonth = curMonth + 1;
-			if (curDayInMonth > bill.payDay)
+			// As in UpdateBills, the target counts the payments due by today: curMonth, plus one
+			// from the pay day on. For example, curMonth 1 with curDayInMonth 12 and payDay 10 gives 2.
+			int limitMonth = curMonth;
+			if (curDayInMonth + 1 >= bill.payDay)
 			{
 				limitMonth++;
 			}
