@@ -30,6 +30,8 @@ public class BillTests : GameTest
     public void BillIsAnnouncedTheDayBeforeAndPaidOnItsPayDay()
     {
         NewGame();
+        // The first milestone would complete on the way; it is not what this test is about.
+        gc.curMilestone = null;
         LastHourOfDay(7);
         RunToNextDay();
         Assert.True(gc.variableManager.GetFlagValueByName("FirstBillFinished"));
