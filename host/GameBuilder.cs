@@ -143,6 +143,7 @@ public static class GameBuilder
         ItemUI itemUI = Add<ItemUI>(t);
         Inspector.Set(itemUI, "tabColors", new[] { Color.white, Color.white, Color.white, Color.white, Color.white, Color.white, Color.white });
         Inspector.FillArray(itemUI, "tabButtons", 7);
+        Label(itemUI, "tabButtons", new[] { "食べ物", "飲み物", "食材", "服", "化粧品", "エッチなトイ", "萌え系グッズ" });
         Inspector.Set(itemUI, "itemButtonPrefab", Prefab<ItemButton>("ItemButton"));
 
         GoOutUI goOutUI = Add<GoOutUI>(t);
@@ -154,6 +155,7 @@ public static class GameBuilder
             goOutBehaviors[(int)destination.type] = destination.relatedBehavior;
         }
         Inspector.Set(goOutUI, "behaviors", goOutBehaviors);
+        Label(goOutUI, "buttons", Array.ConvertAll(goOutBehaviors, b => b != null ? b.name : ""));
 
         CalendarUI calendarUI = Add<CalendarUI>(t);
         Inspector.Set(calendarUI, "slideWindow", Add<SlideWindow>(calendarUI.transform, "slideWindow"));
@@ -236,6 +238,18 @@ public static class GameBuilder
         }
         maskPanel.gameObject.SetActive(false);
         return ui;
+    }
+
+    // The labels a scene's buttons carry, as texts the screen command prints.
+    private static void Label(MonoBehaviour screen, string field, string[] texts)
+    {
+        UnityEngine.UI.Button[] buttons = Inspector.Get<UnityEngine.UI.Button[]>(screen, field);
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            GameObject label = new GameObject("label");
+            label.transform.SetParent(buttons[i].transform, false);
+            label.AddComponent<TMPro.TextMeshProUGUI>().text = texts[i];
+        }
     }
 
     private static LifeUI BuildLifeUI(Transform parent, GameController gc)

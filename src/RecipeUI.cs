@@ -3,9 +3,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// Recipe picker: the dishes up to the cooking level, each with its ingredients. A dish whose
-/// ingredients are not all in storage is refused. The callback gets the dish's (int)Item.TYPE, or
-/// -1 when closed.
+/// Recipe picker: the dishes up to the cooking level whose ingredients are all in storage, each
+/// with its ingredients. The callback gets the dish's (int)Item.TYPE, or -1 when closed.
 /// </summary>
 public class RecipeUI : MonoBehaviour
 {
@@ -37,7 +36,8 @@ public class RecipeUI : MonoBehaviour
         dishes.Clear();
         foreach (Item item in gameController.itemManager.items)
         {
-            if (item.category == Item.CATEGORY.DISH && ((Dish)item).level <= gameController.cookingLevel)
+            if (item.category == Item.CATEGORY.DISH && ((Dish)item).level <= gameController.cookingLevel
+                && gameController.storage.IsRecipeAvailable((Dish)item) == null)
             {
                 dishes.Add((Dish)item);
             }
@@ -60,13 +60,7 @@ public class RecipeUI : MonoBehaviour
 
     private string RecipeText(Dish dish)
     {
-        string text = dish.name + "\n材料: " + ItemNames(dish.GetIngredients());
-        Item[] needs = GameController.Instance.storage.IsRecipeAvailable(dish);
-        if (needs != null)
-        {
-            text += "\n不足: " + ItemNames(needs);
-        }
-        return text;
+        return dish.name + "\n材料: " + ItemNames(dish.GetIngredients());
     }
 
     private static string ItemNames(Item[] items)
@@ -83,17 +77,8 @@ public class RecipeUI : MonoBehaviour
     {
         if (index >= dishes.Count) return;
 
-        Dish dish = dishes[index];
-        Item[] needs = GameController.Instance.storage.IsRecipeAvailable(dish);
-        if (needs != null)
-        {
-            SoundManager.PlayNegativeSE();
-            GameController.Instance.uiManager.ShowMessageWindow("材料が足りません\n" + ItemNames(needs));
-            return;
-        }
-
         SoundManager.PlaySelectButtonSE();
-        Close((int)dish.type);
+        Close((int)dishes[index].type);
     }
 
     public void OnCancel()
