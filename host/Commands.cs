@@ -65,7 +65,7 @@ public static class Commands
         return words;
     }
 
-    // Active game components in hierarchy order.
+    // Active game components in hierarchy order, and toggles (a click on one: Toggle#n Click).
     private static List<MonoBehaviour> ActiveComponents()
     {
         List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -73,7 +73,7 @@ public static class Commands
         {
             foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
             {
-                if (c.enabled && c.GetType().Assembly == typeof(GameController).Assembly)
+                if (c.enabled && (c.GetType().Assembly == typeof(GameController).Assembly || c is UnityEngine.UI.Toggle))
                 {
                     list.Add(c);
                 }
@@ -141,7 +141,7 @@ public static class Commands
     }
 
     // Each active object's non-empty text with its path, then each active component's public
-    // On... handlers as Class#n.Method(parameter types).
+    // On... handlers as Class#n.Method(parameter types), and each toggle with its state.
     private static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -160,6 +160,10 @@ public static class Commands
             int n;
             counts.TryGetValue(name, out n);
             counts[name] = n + 1;
+            if (c is UnityEngine.UI.Toggle toggle)
+            {
+                sb.Append(name).Append('#').Append(n).Append(".Click() ").Append(Path(c.transform)).Append(toggle.isOn ? " on\n" : " off\n");
+            }
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (m.Name.StartsWith("On") && m.Name.Length > 2 && char.IsUpper(m.Name[2]) && m.DeclaringType.Assembly == typeof(GameController).Assembly

@@ -97,6 +97,20 @@ public static class GameBuilder
         return Inspector.FillWidgets(go.AddComponent<T>(), Widgets);
     }
 
+    // Moves the objects of the owner's widget fields (an array's elements too) under the parent, as the scene nests them.
+    private static void Under(Transform parent, UnityEngine.Component owner, params string[] fields)
+    {
+        foreach (string field in fields)
+        {
+            object value = Inspector.Get(owner, field);
+            foreach (object widget in value as Array ?? new[] { value })
+            {
+                (widget as GameObject)?.transform.SetParent(parent, false);
+                (widget as UnityEngine.Component)?.transform.SetParent(parent, false);
+            }
+        }
+    }
+
     // A list row: a prefab holding the component, filled like a scene's row.
     private static GameObject Prefab<T>(string name) where T : MonoBehaviour
     {
@@ -125,6 +139,9 @@ public static class GameBuilder
         Inspector.Set(ui.behaviorUI, "selectWindow", Add<SlideWindow>(ui.behaviorUI.transform, "selectWindow"));
         Inspector.FillArray(ui.behaviorUI, "categoryIcons", 9);
         Inspector.FillArray(ui.behaviorUI, "buttons", 12, typeof(IconButton));
+        // The categories and history sit in the base window, a category's behaviors in the select window.
+        Under(Inspector.Get<SlideWindow>(ui.behaviorUI, "baseWindow").transform, ui.behaviorUI, "categoryIcons", "jobButton", "historyBase");
+        Under(Inspector.Get<SlideWindow>(ui.behaviorUI, "selectWindow").transform, ui.behaviorUI, "behaviorTitle", "behaviorIcon", "buttons");
         Inspector.Set(ui.behaviorUI, "historyItemPrefab", Prefab<HistoryItem>("HistoryItem"));
         BehaviorList behaviorList = Inspector.Get<BehaviorList>(ui.behaviorUI, "behaviorList");
         Inspector.Set(behaviorList, "popupWindow", behaviorList.gameObject.AddComponent<PopupWindow>());
@@ -179,9 +196,14 @@ public static class GameBuilder
 
         ui.timeUI = Add<TimeUI>(t);
         Inspector.Set(ui.timeUI, "bandPrefab", Prefab<TimeBandIcon>("TimeBandIcon"));
+        Under(Inspector.Get<GameObject>(ui.timeUI, "pickerBase").transform, ui.timeUI, "textBehavior", "textRange", "textPriority");
         TimeTableUI timeTableUI = Add<TimeTableUI>(t);
         Inspector.Set(timeTableUI, "dailyItemPrefab", TextPrefab("DailyItem"));
-        Inspector.FillArray(Inspector.Get<DailyConfirmWindow>(timeTableUI, "dailyConfirmWindow"), "toggleDays", 7);
+        Under(Inspector.Get<GameObject>(timeTableUI, "pickerBase").transform, timeTableUI, "textPicker");
+        DailyConfirmWindow dailyConfirmWindow = Inspector.Get<DailyConfirmWindow>(timeTableUI, "dailyConfirmWindow");
+        Inspector.FillArray(dailyConfirmWindow, "toggleDays", 7);
+        Under(Inspector.Get<GameObject>(dailyConfirmWindow, "daysBase").transform, dailyConfirmWindow, "toggleDays");
+        Inspector.Get<UnityEngine.UI.Toggle>(dailyConfirmWindow, "toggleWeekday").onValueChanged.AddListener(on => dailyConfirmWindow.OnToggleWeekday());
         for (int i = 0; i < 7; i++)
         {
             ExclusiveButton weekday = Add<ExclusiveButton>(timeTableUI.transform, "Weekday" + i);

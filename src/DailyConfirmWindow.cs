@@ -82,6 +82,9 @@ public class DailyConfirmWindow : MonoBehaviour
 
         curScheduleItem = null;
         curDailySchedule = null;
+        // A new entry is no job's routine, whatever routine the window showed last.
+        curJob = null;
+        isArbeit = false;
         curStartTime = startTIme;
         curEndTime = endTime;
 
@@ -91,6 +94,12 @@ public class DailyConfirmWindow : MonoBehaviour
         buttonBase.SetActive(false);
 
         InitValue();
+        textPriority.text = string.Format("{0}", curPriority);
+        toggleWeekday.interactable = true;
+        for (int i = 0; i < 7; i++)
+        {
+            toggleDays[i].interactable = true;
+        }
 
         gameObject.SetActive(true);
         popupWindow.Show(() => { });

@@ -425,30 +425,24 @@ public class ScheduleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Today's next routine (starting now or later), otherwise tomorrow's earliest, otherwise null.
+    /// The routine that starts next within a day from now: today's from now on, then tomorrow's
+    /// before this time of day (LifeUI marks a start before now as 明日), otherwise null.
     /// </summary>
     public DailySchedule GetNearestDailySchedule()
     {
         GameController gameController = GameController.Instance;
         DailySchedule nearest = null;
+        int nearestWait = 0;
         foreach (DailySchedule daily in dailySchedules)
         {
-            if (daily.IsOnWeekDay(gameController.totalDay) && daily.startTime >= gameController.curTime
-                && (nearest == null || daily.startTime < nearest.startTime))
+            // 今日の残り、または明日の今の時刻より前
+            bool tomorrow = daily.startTime < gameController.curTime;
+            int wait = daily.startTime - gameController.curTime + (tomorrow ? GameController.TIMECELLS_IN_DAY : 0);
+            if (daily.IsOnWeekDay(gameController.totalDay + (tomorrow ? 1 : 0))
+                && (nearest == null || wait < nearestWait))
             {
                 nearest = daily;
-            }
-        }
-        if (nearest != null)
-        {
-            return nearest;
-        }
-        foreach (DailySchedule daily in dailySchedules)
-        {
-            if (daily.IsOnWeekDay(gameController.totalDay + 1)
-                && (nearest == null || daily.startTime < nearest.startTime))
-            {
-                nearest = daily;
+                nearestWait = wait;
             }
         }
         return nearest;

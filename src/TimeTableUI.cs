@@ -341,6 +341,8 @@ public class TimeTableUI : MonoBehaviour
         dailySchedulePanel.Hide();
         popupWindow.Hide(delegate {
             Hide();
+            // The life screen shows the next routine as edited here.
+            GameController.Instance.uiManager.lifeUI.UpdateNextDailySchedule();
             cb();
         });
     }
