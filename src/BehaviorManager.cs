@@ -729,7 +729,7 @@ public class BehaviorManager : MonoBehaviour
 
     public static bool CanHealSociophobia(Behavior.TYPE type)
     {
-        // Going-out behaviors never count. A job counts unless the current job is in the NEET
+        // Going-out behaviors never count. A job counts unless the current job is in the HOMEWORK
         // category.
         if (type >= Behavior.TYPE.WALKING && type <= Behavior.TYPE.ANIMESHOP) return false;
         if (type == Behavior.TYPE.JOB)

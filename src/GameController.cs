@@ -1378,7 +1378,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 	}
 
 	/// <summary>
-	/// Applies only PER_TIME controls. The change recorded is current minus the value saved by
+	/// Applies only BY_TIME controls. The change recorded is current minus the value saved by
 	/// BackupCurValues. Controls that leave the value unchanged, for example because it is clamped,
 	/// add no item. Returns the number of items added.
 	/// </summary>
@@ -1628,7 +1628,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		return numItems;
 	}
 	/// <summary>
-	/// Applies ONCE (add) and RESET (set) controls. PER_TIME controls are skipped. prevValue is
+	/// Applies ONCE (add) and RESET (set) controls. BY_TIME controls are skipped. prevValue is
 	/// read before each change here, so no BackupCurValues call is needed.
 	/// </summary>
 	private int CollectParameterChangeItemsFinished(ParameterControl[]

@@ -1600,7 +1600,7 @@ public class LifeScene : SceneBase, MiniGameOwner
                     return;
                 }
             }
-            // A shift that is still running from the EXTRA category counts as at work, so thirst
+            // A shift that is still running from the ARBEIT category counts as at work, so thirst
             // and toilet needs are met in place without interrupting it.
             bool atWork = curJob != null && curJob.category == Job.CATEGORY.ARBEIT && !endBehavior;
             // 収入処理
@@ -1783,7 +1783,7 @@ public class LifeScene : SceneBase, MiniGameOwner
                 }
                 break;
             case Parameter.TYPE.THIRST:
-                // Thirst during an EXTRA shift is met in place with city water and never
+                // Thirst during an ARBEIT shift is met in place with city water and never
                 // interrupts the job.
                 if (atWork)
                 {
