@@ -31,7 +31,7 @@ public static class GameBuilder
         Color[] categoryColors = new Color[10];
         for (int i = 0; i < categoryColors.Length; i++) categoryColors[i] = Color.white;
         Inspector.Set(gc, "categoryColorsPrivate", categoryColors);
-        Inspector.Set(gc, "textColorsPrivate", new[] { Color.black, Color.red, Color.gray, Color.white });
+        Inspector.Set(gc, "textColorsPrivate", new[] { Color.black, Color.red, Color.gray, Color.yellow });
         gc.slotDatas = new SlotData[5];
         for (int i = 0; i < gc.slotDatas.Length; i++) gc.slotDatas[i] = new SlotData();
 

@@ -528,6 +528,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		curMonth = 0;
 		curDayInMonth = 0;
+		totalDay = 0;
 
 		curXp = 0;
 
@@ -1633,7 +1634,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		foreach (ParameterControl control in parameterControls)
 		{
 			Parameter parameter = parameterManager.GetParameter(control.paramType);
-			int prevValue = parameterManager.GetPrevValue(control.paramType);
+			int prevValue = parameterManager.GetCurValue(control.paramType);
 
 			switch (control.costType)
 			{

@@ -1491,7 +1491,6 @@ public class LifeScene : SceneBase, MiniGameOwner
         curPhase = PHASE.ENDING;
         gameController.isTerminationNeeded = true;
         isHiding = false;
-        isBoosting = false;
         // The behavior counts as ended when the hour just played is its last one. This is checked
         // before IncrementTime moves totalTime.
         gameController.isBehaviorEnded = (curScheduleItem.GetSerializedEndTime() == gameController.totalTime);
