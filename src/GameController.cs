@@ -1647,7 +1647,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		foreach (ParameterControl control in parameterControls)
 		{
 			Parameter parameter = parameterManager.GetParameter(control.paramType);
-			int prevValue = parameterManager.GetPrevValue(control.paramType);
+			int prevValue = parameterManager.GetCurValue(control.paramType);
 
 			switch (control.costType)
 			{
