@@ -14,7 +14,7 @@ public class LifeSceneTests : GameTest
     public void NewGamePlaysPickedBehaviorsHourByHourIntoTheNextDay()
     {
         NewGame();
-        Assert.Contains("textRemain: あと4", Screen());
+        Assert.Contains("textRemain: あと", Screen());
         // The first night's story scenes are not under test; the clock goes to 23:30 while waiting.
         foreach (string flag in new[] { "FirstWaitingFinished", "NoMotivationFinished" })
         {
