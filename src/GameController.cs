@@ -1102,7 +1102,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 	public void OnJobEventEnded(Job.TYPE jobType)
 	{
-		Job job = jobManager.GetJob(Job.TYPE.GIRLSBAR);
+		Job job = jobManager.GetJob(jobType);
 
 		prevMoney = curMoney;
 		// Base income is payment times duration, halved. For example, 1000 × 8 / 2 = 4000.
@@ -1142,7 +1142,8 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 			return;
 		}
 		lifeScene.StartScene();
-		lifeScene.EndPause();
+		// StartJobEvent paused with StartPause(false): there is no stored state to restore.
+		lifeScene.EndPause(false);
 	}
 
 	// パラメータ値指定変更

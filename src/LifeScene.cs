@@ -2825,7 +2825,7 @@ public class LifeScene : SceneBase, MiniGameOwner
                     OnEventStart();
                     gameController.StartScenario("company_sm1", true, () =>
                     {
-                        SingletonMonoBehaviour<GameController>.Instance.OnJobEventEnded(Job.TYPE.GIRLSBAR);
+                        SingletonMonoBehaviour<GameController>.Instance.OnJobEventEnded(Job.TYPE.GENERALDUTY);
                     });
                     return true;
                 }
@@ -2835,7 +2835,7 @@ public class LifeScene : SceneBase, MiniGameOwner
                     OnEventStart();
                     gameController.StartScenario("company_sm2", true, () =>
                     {
-                        SingletonMonoBehaviour<GameController>.Instance.OnJobEventEnded(Job.TYPE.GIRLSBAR);
+                        SingletonMonoBehaviour<GameController>.Instance.OnJobEventEnded(Job.TYPE.GENERALDUTY);
                     });
                     return true;
                 }

@@ -1379,14 +1379,18 @@ public class LifeUI : MonoBehaviour
                                 {
                                     // The first WEBPROGRAMER acceptance runs the it_ceo1 scenario,
                                     // schedules the IT_PARTY event for the next day, and then
-                                    // accepts. Pause is left as it is on this path.
+                                    // accepts. The pause ends here unless AcceptJobProc ends it.
                                     if (!gameController.variableManager.GetFlagValueByName("ItCeoFinished"))
                                     {
                                         gameController.StartScenario("it_ceo1", true, () =>
                                         {
                                             // 翌日に指定したイベントを登録する
                                             gameController.scheduleManager.AddScenarioEvent(ScenarioEvent.TYPE.IT_PARTY, gameController.totalDay + 1);
-                                            AcceptJobProc(job);
+                                            if (!AcceptJobProc(job))
+                                            {
+                                                lifeScene.EndPause();
+                                                BackToPrevState();
+                                            }
                                         });
                                         return;
                                     }
@@ -1622,6 +1626,8 @@ public class LifeUI : MonoBehaviour
 
     public void UpdateQuotas()
     {
+        // A new day: quotas met yesterday are due again.
+        ShowQuotas();
         for (int i = 0; i < quotaInfos.Length; i++)
         {
             QuotaInfo quotaInfo = quotaInfos[i];
