@@ -48,15 +48,20 @@ public class ParameterBubble : MonoBehaviour
 
     public void Show(Parameter parameter, int value, bool setValue, GeneralCallback callback_)
     {
-        callback = callback_;
         if (setValue)
         {
-            textValue.text = string.Format("{0} {1}", parameter.name, value);
+            Show(string.Format("{0} {1}", parameter.name, value), callback_);
         }
         else
         {
-            textValue.text = value > 0 ? string.Format("{0} +{1}", parameter.name, value) : string.Format("{0} {1}", parameter.name, value);
+            Show(value > 0 ? string.Format("{0} +{1}", parameter.name, value) : string.Format("{0} {1}", parameter.name, value), callback_);
         }
+    }
+
+    protected void Show(string text, GeneralCallback callback_)
+    {
+        callback = callback_;
+        textValue.text = text;
         canvasGroup.alpha = 1f;
         startPos = transform.localPosition;
         timer = 0f;

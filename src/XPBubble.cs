@@ -1,76 +1,13 @@
 using UnityEngine;
-using TMPro;
 
 /// <summary>
-/// A bubble showing experience gained ("+5 XP"). It rises, fades out and then calls its callback
-/// once; LifeUI destroys it in that callback.
+/// A bubble showing experience gained ("+5 XP"). It rises and fades like a parameter bubble, then
+/// calls its callback once; LifeUI destroys it in that callback.
 /// </summary>
-public class XPBubble : MonoBehaviour
+public class XPBubble : ParameterBubble
 {
-    private readonly float DURATION = 1.0f;
-    private readonly float RISE_DISTANCE = 40f;
-
-    [SerializeField]
-    private TMP_Text textValue;
-    [SerializeField]
-    private CanvasGroup canvasGroup;
-
-    private float timer = 0f;
-    private bool isShowing = false;
-    private Vector3 startPos;
-    private GeneralCallback callback;
-
-    // Start is called before the first frame update
-    void Start()
-    {
-    }
-
-    // Update is called once per frame
-    void Update()
-    {
-        if (!isShowing)
-        {
-            return;
-        }
-        timer += Time.deltaTime;
-        if (timer >= DURATION)
-        {
-            End();
-            return;
-        }
-        float ratio = timer / DURATION;
-        Vector3 pos = startPos;
-        pos.y += RISE_DISTANCE * Utility.EaseOut2(ratio);
-        transform.localPosition = pos;
-        // Fully visible for the first half, then fades out.
-        canvasGroup.alpha = ratio < 0.5f ? 1f : (1f - ratio) * 2f;
-    }
-
     public void Show(int xp, GeneralCallback callback_)
     {
-        callback = callback_;
-        textValue.text = xp > 0 ? string.Format("+{0} XP", xp) : string.Format("{0} XP", xp);
-        canvasGroup.alpha = 1f;
-        startPos = transform.localPosition;
-        timer = 0f;
-        isShowing = true;
-        gameObject.SetActive(true);
-        // No frames reach an object under an inactive parent, so it ends at once.
-        if (!gameObject.activeInHierarchy)
-        {
-            End();
-        }
-    }
-
-    private void End()
-    {
-        isShowing = false;
-        gameObject.SetActive(false);
-        GeneralCallback callback_ = callback;
-        callback = null;
-        if (callback_ != null)
-        {
-            callback_();
-        }
+        Show(xp > 0 ? string.Format("+{0} XP", xp) : string.Format("{0} XP", xp), callback_);
     }
 }
