@@ -1353,7 +1353,7 @@ public class LifeUI : MonoBehaviour
                     case JobUI.RESULT.ACCEPT:
                         {
                             // An accepted homework job goes straight to picking a work time. Pause
-                            // and state are restored only if a time was chosen.
+                            // and state are restored whether or not a time was chosen.
                             if (gameController.jobManager.IsJobAccepted(job))
                             {
                                 if (job.category == Job.CATEGORY.HOMEWORK)
@@ -1367,6 +1367,11 @@ public class LifeUI : MonoBehaviour
                                             BackToPrevState();
                                             lifeScene.OnScheduleSet();
                                             ShowSchedulePanel(scheduleItem);
+                                        }
+                                        else
+                                        {
+                                            lifeScene.EndPause();
+                                            BackToPrevState();
                                         }
                                     });
                                     return;

@@ -124,6 +124,17 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void CancelledWorkTimeOfAcceptedHomeworkSchedulesNothingAndLifeGoesOn()
+    {
+        NewGame();
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 13\nwait 1");
+        PlayScenario();
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 13\nwait 1\ncall TimeUI OnCancel\nwait 20");
+        Assert.DoesNotContain(gc.scheduleManager.items, i => i.behaviorType == Behavior.TYPE.JOB);
+        Assert.True(gc.totalTime > 15);
+    }
+
+    [Fact]
     public void CompanyEventPaysGeneralDutyShiftAndLifeGoesOn()
     {
         NewGame();
