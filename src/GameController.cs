@@ -1807,6 +1807,8 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 					lifeScene = FindLifeScene();
 					if (lifeScene != null)
 					{
+						// The screen shows the reset parameters, the date three days on and the wallet after the fee.
+						uiManager.ShowLifeUI(lifeScene);
 						lifeScene.StartWaiting();
 					}
 					Debug.Log("6");
