@@ -27,15 +27,7 @@ namespace UnityEngine
 
         private readonly HashSet<string> triggers = new HashSet<string>();
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         private readonly List<PendingEvent> pending = new List<PendingEvent>();
-
-        // Every trigger set, in order (for tests).
-        [NonSerialized]
-        public List<string> triggerHistory = new List<string>();
-
-        // The state last passed to Play.
-        public string currentState { get; private set; }
 
         // Registers an animation event: after SetTrigger(trigger) on an animator whose GameObject is
         // named animatorKey or carries a component type named animatorKey, `method` (no arguments) is
@@ -51,20 +43,9 @@ namespace UnityEngine
             list.Add(new EventSpec { method = method, seconds = seconds });
         }
 
-        public static void ClearEvents()
-        {
-            registry.Clear();
-            foreach (Animator a in withPending)
-            {
-                a.pending.Clear();
-            }
-            withPending.Clear();
-        }
-
         public void SetTrigger(string name)
         {
             triggers.Add(name);
-            triggerHistory.Add(name);
             if (!isActiveAndEnabled)
             {
                 // An animator that is not running plays nothing.
@@ -73,57 +54,15 @@ namespace UnityEngine
             ScheduleEvents(name);
         }
 
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
-        }
-
-        // Whether the trigger was set and not reset (not an engine member; for tests).
-        public bool IsTriggerSet(string name)
-        {
-            return triggers.Contains(name);
-        }
-
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return bools.TryGetValue(name, out bool v) && v;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return ints.TryGetValue(name, out int v) ? v : 0;
-        }
-
-        // Plays a state by name; events registered under that name are scheduled as for a trigger.
-        public void Play(string stateName)
-        {
-            currentState = stateName;
-            if (isActiveAndEnabled)
-            {
-                ScheduleEvents(stateName);
-            }
         }
 
         // Cancels the events still to come.
         public void StopPlayback()
         {
             CancelEvents();
-        }
-
-        // Number of events still to come (for tests).
-        public int pendingEventCount
-        {
-            get { return pending.Count; }
         }
 
         private void ScheduleEvents(string trigger)
@@ -207,7 +146,12 @@ namespace UnityEngine
 
         internal static void ResetAll()
         {
-            ClearEvents();
+            registry.Clear();
+            foreach (Animator a in withPending)
+            {
+                a.pending.Clear();
+            }
+            withPending.Clear();
             eventOrder = 0;
         }
     }

@@ -17,7 +17,6 @@ namespace UnityEngine
         [SerializeField]
         private bool m_Loop;
         [SerializeField]
-        private bool m_Mute;
 
         private bool isPlayingFlag;
         private bool paused;
@@ -34,11 +33,6 @@ namespace UnityEngine
         // Every clip started with Play or PlayDelayed, in order (for tests).
         [NonSerialized]
         public List<AudioClip> playedClips = new List<AudioClip>();
-
-        public AudioClip lastOneShot
-        {
-            get { return playedOneShots.Count > 0 ? playedOneShots[playedOneShots.Count - 1] : null; }
-        }
 
         public AudioClip clip
         {
@@ -62,12 +56,6 @@ namespace UnityEngine
         {
             get { return m_Loop; }
             set { m_Loop = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
         }
 
         public bool isPlaying

@@ -149,11 +149,6 @@ namespace UnityEngine
             Coroutines.StopByEnumerator(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
         internal override void EngineDisable(bool objectDeactivated)
         {
             // Coroutines die with the object's activity, not with `enabled = false`.

@@ -13,11 +13,6 @@ namespace UnityEngine
         public static void Run(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds * FrameRate - 1e-4);
-            RunFrames(frames);
-        }
-
-        public static void RunFrames(int frames)
-        {
             for (int i = 0; i < frames; i++)
             {
                 Step();
@@ -47,12 +42,6 @@ namespace UnityEngine
             EngineCore.Step();
         }
 
-        // Does the end-of-frame work now: deferred destroys and a pending scene load.
-        public static void Flush()
-        {
-            EngineCore.EndOfFrame();
-        }
-
         // Destroys everything (no game code runs) and clears the engine's static state, so a test
         // can build a fresh game in the same process. Resources.RootPath is kept.
         public static void Reset()
@@ -61,11 +50,6 @@ namespace UnityEngine
         }
 
         // Live scene root objects, in order.
-        public static IReadOnlyList<GameObject> RootObjects
-        {
-            get { return EngineCore.roots.FindAll(g => !g.isDestroyed); }
-        }
-
         // Every live scene object, depth first in hierarchy order (activeOnly: skip inactive subtrees).
         public static IReadOnlyList<GameObject> AllObjects(bool activeOnly)
         {
@@ -79,50 +63,10 @@ namespace UnityEngine
             return new GameObject(name, true);
         }
 
-        // Moves a scene root out of the scene so it serves as a prefab.
-        public static GameObject MakePrefab(GameObject go)
-        {
-            if (go.transform.parent != null)
-            {
-                go.transform.SetParent(null, false);
-            }
-            bool was = go.activeInHierarchy;
-            EngineCore.roots.Remove(go);
-            go.isPrefab = true;
-            EngineCore.prefabs.Add(go);
-            if (was)
-            {
-                EngineCore.PropagateActivation(go, false);
-            }
-            return go;
-        }
-
-        public static bool IsPrefab(GameObject go)
-        {
-            Transform t = go.transform;
-            while (t.parent != null)
-            {
-                t = t.parent;
-            }
-            return t.gameObject.isPrefab;
-        }
-
-        public static bool IsKeptOnLoad(GameObject go)
-        {
-            return EngineCore.IsKeptOnLoad(go);
-        }
-
         // Exceptions thrown by game code that the engine caught and logged (message and stack).
         public static IReadOnlyList<string> Errors
         {
             get { return EngineCore.errors; }
-        }
-
-        // Rethrow exceptions from game code instead of logging them and going on.
-        public static bool ThrowOnError
-        {
-            get { return EngineCore.throwOnError; }
-            set { EngineCore.throwOnError = value; }
         }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine
 {
@@ -24,7 +23,6 @@ namespace UnityEngine
 
         internal static string pendingScene;
         internal static readonly List<string> errors = new List<string>();
-        internal static bool throwOnError;
 
         internal static long NextSerial()
         {
@@ -280,17 +278,13 @@ namespace UnityEngine
             }
         }
 
-        // Logs an exception from game code and goes on, as the engine does (or rethrows if asked).
+        // Logs an exception from game code and goes on, as the engine does.
         internal static void ReportException(Exception e, object target, string what)
         {
             string where = target is Component c ? c.GetType().Name + " on '" + c.gameObject?.name + "'" : target?.GetType().Name;
             string message = e.GetType().Name + " in " + where + "." + what + ": " + e.Message;
             errors.Add(message + "\n" + e.StackTrace);
             Debug.LogError(message + "\n" + e.StackTrace);
-            if (throwOnError)
-            {
-                ExceptionDispatchInfo.Capture(e).Throw();
-            }
         }
 
         // An animation event: the method on every MonoBehaviour of the object that has it.
@@ -401,11 +395,6 @@ namespace UnityEngine
                 go = go.rectTransform.parentTransform.gameObject;
             }
             keepOnLoad.Add(go);
-        }
-
-        internal static bool IsKeptOnLoad(GameObject go)
-        {
-            return keepOnLoad.Contains(go);
         }
 
         internal static void ProcessDestroyQueue()

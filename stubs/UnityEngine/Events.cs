@@ -12,16 +12,6 @@ namespace UnityEngine.Events
     {
         // The listeners as delegates (so clones can re-point them).
         internal abstract List<Delegate> Listeners { get; }
-
-        public void RemoveAllListeners()
-        {
-            Listeners.Clear();
-        }
-
-        public int GetListenerCount()
-        {
-            return Listeners.Count;
-        }
     }
 
     [Serializable]

@@ -4,40 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        private readonly string sceneName;
-
-        internal Scene(string name)
-        {
-            sceneName = name;
-        }
-
-        public string name
-        {
-            get { return sceneName ?? ""; }
-        }
-
-        public bool IsValid()
-        {
-            return sceneName != null;
-        }
-    }
-
     public static class SceneManager
     {
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        private static string activeScene;
 
         // The host's builder for a scene name: creates the scene's root objects.
         public static void RegisterBuilder(string sceneName, Action builder)
         {
             builders[sceneName] = builder;
-        }
-
-        public static bool HasBuilder(string sceneName)
-        {
-            return builders.ContainsKey(sceneName);
         }
 
         // At the end of the current frame: destroys every root object not kept by
@@ -52,11 +26,6 @@ namespace UnityEngine.SceneManagement
             EngineCore.pendingScene = sceneName;
         }
 
-        public static Scene GetActiveScene()
-        {
-            return new Scene(activeScene);
-        }
-
         internal static void Load(string sceneName)
         {
             if (!builders.TryGetValue(sceneName, out Action builder))
@@ -64,7 +33,6 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             EngineCore.UnloadScene();
-            activeScene = sceneName;
             try
             {
                 builder();
@@ -78,7 +46,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             builders.Clear();
-            activeScene = null;
         }
     }
 }

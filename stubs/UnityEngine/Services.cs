@@ -21,11 +21,6 @@ namespace UnityEngine
             get { return (float)timeD; }
         }
 
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeD; }
-        }
-
         internal static void Reset()
         {
             timeD = 0;

@@ -8,19 +8,10 @@ namespace TMPro
     {
         [SerializeField]
         private string m_text = "";
-        [SerializeField]
-        private float m_fontSize = 36f;
-
         public virtual string text
         {
             get { return m_text; }
             set { m_text = value ?? ""; }
-        }
-
-        public float fontSize
-        {
-            get { return m_fontSize; }
-            set { m_fontSize = value; }
         }
     }
 
