@@ -1,4 +1,4 @@
-// The typed commands that stand in for a player's clicks and for watching the screen:
+// Host, a stand-in for a player's clicks and for watching the screen: the typed commands
 //   call <Class>[#n] <Method> [args...]   calls a public method on the n-th active <Class>
 //   wait <seconds>                          runs frames for that many seconds
 //   screen                                  prints the texts on screen and the On... handlers

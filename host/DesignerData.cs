@@ -1,5 +1,5 @@
-// The host's part of the engine for designer assets: the engine keeps them as asset files wired into
-// the scenes; here each asset class has one file, Resources/Data/<Class>.json, an array of objects
+// Host, a stand-in for the engine's designer assets: the engine keeps them as asset files wired
+// into the scenes; here each asset class has one file, Resources/Data/<Class>.json, an array of objects
 // with the class's serialized fields. A field that refers to another asset holds its ID (an array
 // of IDs for an array field), resolved once every file is loaded. A Sprite field holds a
 // Resources path (a blank placeholder is loaded); a GameObject field (a mini-game) names a prefab

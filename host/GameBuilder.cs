@@ -1,6 +1,7 @@
-// The host's part of the engine at launch: lays out the objects the engine's scenes would hold
-// (the persistent GameController with its managers, the UI, the scenario manager), sets the
-// inspector values the code reads, loads the designer data, and registers the scene builders.
+// Host, a stand-in for what the engine does at launch: lays out the objects the engine's scenes
+// would hold (the persistent GameController with its managers, the UI, the scenario manager),
+// sets the inspector values the code reads, loads the designer data, and registers the scene
+// builders.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

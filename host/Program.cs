@@ -1,5 +1,6 @@
-// The start: builds the game as the engine does at launch, shows the title, then reads the typed
-// commands from standard input (see Commands). Debug.Log goes to standard error.
+// The start (host, a stand-in for the engine's launch): builds the game as the engine does at
+// launch, shows the title, then reads the typed commands from standard input (see Commands).
+// Debug.Log goes to standard error.
 using System;
 using UnityEngine;
 
