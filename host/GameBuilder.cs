@@ -183,7 +183,7 @@ public static class GameBuilder
         Inspector.Set(calendarUI, "slideWindow", Add<SlideWindow>(calendarUI.transform, "slideWindow"));
         Inspector.FillArray(calendarUI, "dayButtons", 42);
         Inspector.FillArray(calendarUI, "dayTexts", 42);
-        Inspector.FillArray(calendarUI, "dots", GameController.MAX_MONTH + 1);
+        Inspector.FillArray(calendarUI, "dots", GameController.MAX_MONTH);
         Inspector.FillArray(calendarUI, "bills", gc.bills.Length);
         Inspector.Set(calendarUI, "dotColor", Color.red);
         // The neighbouring months' names sit on the buttons that move to them.

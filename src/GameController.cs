@@ -79,8 +79,8 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 	public static int TIMECELLS_IN_DAY = 48;
 	public static int TIMECELLS_IN_HALFDAY = TIMECELLS_IN_DAY / 2;
 
-	public static int MAX_MONTH = 4;	// 全5月(0～4)
-	public static int MAX_TOTAL_DAY = 120;
+	public static int MAX_MONTH = 5;	// 全5月(0～4)
+	public static int MAX_TOTAL_DAY = 150;
 
 	public static string[] MONTH_NAMES = { "I", "II", "III", "IV", "V" };
 	public static string[] WEEKDAY_NAMES = {

@@ -148,4 +148,18 @@ public class BillTests : GameTest
         Assert.Equal(0, info.lastPayedMonth);
         Assert.Equal(2999, gc.curMoney);
     }
+
+    [Fact]
+    public void CalendarMovesThroughTheFiveMonths()
+    {
+        NewGame();
+        Run("call LifeUI OnCalender\nwait 1");
+        for (int i = 0; i < 5; i++)
+        {
+            Run("call CalendarUI OnNext\nwait 1");
+        }
+        Assert.Contains("textMonth: V月", Screen());
+        Run("call CalendarUI OnPrev\nwait 1");
+        Assert.Contains("textMonth: IV月", Screen());
+    }
 }
