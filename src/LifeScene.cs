@@ -602,7 +602,7 @@ public class LifeScene : SceneBase, MiniGameOwner
      */
     public void OnScheduleSet()
     {
-        // UpdateSchedule may null curScheduleItem when its schedule was removed. A phase is
+        // UpdateSchedule nulls curScheduleItem when its schedule was removed outside a phase. A phase is
         // started only if none is running, otherwise the running phase picks up the change at the
         // next InitializePhase.
         UpdateSchedule();
@@ -652,6 +652,12 @@ public class LifeScene : SceneBase, MiniGameOwner
         if (curScheduleItem == null) return;
         if (gameController.scheduleManager.GetScheduleByID(curScheduleItem.ID) == null)
         {
+            // A running phase ends the removed item with the hour being played.
+            if (state == STATE.IN_PHASE)
+            {
+                curScheduleItem.SetRange(curScheduleItem.GetSerializedStartTime(), gameController.totalTime);
+                return;
+            }
             curScheduleItem = null;
             return;
         }

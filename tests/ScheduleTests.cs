@@ -128,4 +128,21 @@ public class ScheduleTests : GameTest
         Assert.Equal(days, string.Concat(added.weekDays.Select(on => on ? '1' : '0')));
         Assert.Contains(next, Screen());
     }
+
+    [Fact]
+    public void HomeworkScheduledOverTheRunningBehaviorStartsAfterItsHour()
+    {
+        NewGame();
+        Run("wait 15");
+        Assert.NotNull(gc.curBehavior);
+        Run("call LifeUI OnJobButton\ncall JobUI OnAccept 13\nwait 2");
+        PlayScenario();
+        Run("call LifeUI OnJobButton\ncall JobUI OnAccept 13\nwait 1");
+        Assert.Contains("textRange: I月1日(月) 8時～9時", Screen());
+        Run("call TimeUI OnOk\nwait 25");
+
+        Assert.InRange(gc.totalTime, 18, 19);
+        Assert.Equal(1, gc.jobManager.GetJobInfo(gc.jobManager.GetJob(Job.TYPE.ADDRESSSEAL)).workingTime);
+        Assert.Empty(Engine.Errors);
+    }
 }
