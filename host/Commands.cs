@@ -65,7 +65,8 @@ public static class Commands
         return words;
     }
 
-    // Active game components in hierarchy order, and toggles (a click on one: Toggle#n Click).
+    // Active game components in hierarchy order, toggles (a click on one: Toggle#n Click) and
+    // hover areas (EventTrigger#n OnPointerEnter Left, OnPointerExit Left).
     private static List<MonoBehaviour> ActiveComponents()
     {
         List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -73,7 +74,7 @@ public static class Commands
         {
             foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
             {
-                if (c.enabled && (c.GetType().Assembly == typeof(GameController).Assembly || c is UnityEngine.UI.Toggle))
+                if (c.enabled && (c.GetType().Assembly == typeof(GameController).Assembly || c is UnityEngine.UI.Toggle || c is EventTrigger))
                 {
                     list.Add(c);
                 }
@@ -100,7 +101,15 @@ public static class Commands
             object[] values;
             if (TryConvert(method.GetParameters(), args, out values))
             {
-                method.Invoke(component, values);
+                try
+                {
+                    method.Invoke(component, values);
+                }
+                catch (TargetInvocationException e)
+                {
+                    // The engine logs a handler's exception and goes on.
+                    Engine.Report(e.InnerException ?? e, component, words[2]);
+                }
                 return "";
             }
         }
@@ -141,7 +150,8 @@ public static class Commands
     }
 
     // Each active object's non-empty text with its path, then each active component's public
-    // On... handlers as Class#n.Method(parameter types), and each toggle with its state.
+    // On... handlers as Class#n.Method(parameter types), each toggle with its state and each hover
+    // area.
     private static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -163,6 +173,10 @@ public static class Commands
             if (c is UnityEngine.UI.Toggle toggle)
             {
                 sb.Append(name).Append('#').Append(n).Append(".Click() ").Append(Path(c.transform)).Append(toggle.isOn ? " on\n" : " off\n");
+            }
+            if (c is EventTrigger)
+            {
+                sb.Append(name).Append('#').Append(n).Append(".OnPointerEnter(PointerEventData) / OnPointerExit(PointerEventData) ").Append(Path(c.transform)).Append('\n');
             }
             foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {

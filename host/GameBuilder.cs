@@ -4,6 +4,7 @@
 // builders.
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 public static class GameBuilder
@@ -151,11 +152,22 @@ public static class GameBuilder
         BehaviorList behaviorList = Inspector.Get<BehaviorList>(ui.behaviorUI, "behaviorList");
         Inspector.Set(behaviorList, "popupWindow", behaviorList.gameObject.AddComponent<PopupWindow>());
         Inspector.Set(behaviorList, "buttonPrefab", Prefab<BehaviorListButton>("BehaviorListButton"));
-        ParameterSet parameterSet = Add<ParameterSet>(behaviorList.transform);
-        Parameter.TYPE[] paramTypes = (Parameter.TYPE[])Enum.GetValues(typeof(Parameter.TYPE));
-        Inspector.Set(parameterSet, "paramTypes", paramTypes);
-        Inspector.FillArray(parameterSet, "textNames", paramTypes.Length);
-        Inspector.Set(behaviorList, "parameterSets", new[] { parameterSet });
+        // A set for each parameter that has related ones: those whose basicType names it, and each
+        // room's mess under the room mess (ParameterManager.UpdateBasicParameters).
+        var parameterSets = new System.Collections.Generic.List<ParameterSet>();
+        foreach (Parameter parameter in gc.parameterManager.parameters)
+        {
+            Parameter.TYPE[] related = parameter.type == Parameter.TYPE.ROOM_MESS
+                ? new[] { Parameter.TYPE.LIVING_MESS, Parameter.TYPE.KITCHEN_MESS, Parameter.TYPE.BATH_MESS, Parameter.TYPE.TOILET_MESS }
+                : Array.ConvertAll(Array.FindAll(gc.parameterManager.parameters, p => p.basicType == parameter.type && p != parameter), p => p.type);
+            if (related.Length == 0) continue;
+            ParameterSet parameterSet = Add<ParameterSet>(behaviorList.transform, "ParameterSet" + parameter.type);
+            parameterSet.paramType = parameter.type;
+            Inspector.Set(parameterSet, "paramTypes", related);
+            Inspector.FillArray(parameterSet, "textNames", related.Length);
+            parameterSets.Add(parameterSet);
+        }
+        Inspector.Set(behaviorList, "parameterSets", parameterSets.ToArray());
         foreach (BehaviorDescription description in new[] { Inspector.Get<BehaviorDescription>(ui.behaviorUI, "description"), Inspector.Get<BehaviorDescription>(behaviorList, "description") })
         {
             Inspector.FillArray(description, "descInfras", 4);
@@ -184,7 +196,23 @@ public static class GameBuilder
         Inspector.FillArray(calendarUI, "dayButtons", 42);
         Inspector.FillArray(calendarUI, "dayTexts", 42);
         Inspector.FillArray(calendarUI, "dots", GameController.MAX_MONTH);
-        Inspector.FillArray(calendarUI, "bills", gc.bills.Length);
+        Transform[] billIcons = (Transform[])Inspector.FillArray(calendarUI, "bills", gc.bills.Length);
+        for (int i = 0; i < 42; i++)
+        {
+            Inspector.Get<TMPro.TMP_Text[]>(calendarUI, "dayTexts")[i].transform.SetParent(Inspector.Get<UnityEngine.UI.Button[]>(calendarUI, "dayButtons")[i].transform, false);
+        }
+        // A bill's state shows while the pointer is on its icon.
+        for (int i = 0; i < billIcons.Length; i++)
+        {
+            BillDescription description = Add<BillDescription>(billIcons[i], "BillDescription");
+            Inspector.Set(description, "bill", gc.bills[i]);
+            description.gameObject.SetActive(false);
+            EventTrigger hover = billIcons[i].gameObject.AddComponent<EventTrigger>();
+            hover.triggers.Add(new EventTrigger.Entry { eventID = EventTrigger.EventTriggerType.PointerEnter });
+            hover.triggers[0].callback.AddListener(data => description.Show());
+            hover.triggers.Add(new EventTrigger.Entry { eventID = EventTrigger.EventTriggerType.PointerExit });
+            hover.triggers[1].callback.AddListener(data => description.Hide());
+        }
         Inspector.Set(calendarUI, "dotColor", Color.red);
         // The neighbouring months' names sit on the buttons that move to them.
         Inspector.Get<TMPro.TMP_Text>(calendarUI, "textPrev").transform.SetParent(Inspector.Get<GameObject>(calendarUI, "buttonPrev").transform, false);
@@ -210,6 +238,8 @@ public static class GameBuilder
         TimeTableUI timeTableUI = Add<TimeTableUI>(t);
         Inspector.Set(timeTableUI, "dailyItemPrefab", TextPrefab("DailyItem"));
         Under(Inspector.Get<GameObject>(timeTableUI, "pickerBase").transform, timeTableUI, "textPicker");
+        DailySchedulePanel dailySchedulePanel = Inspector.Get<DailySchedulePanel>(timeTableUI, "dailySchedulePanel");
+        Under(Inspector.Get<DescriptionPanel>(dailySchedulePanel, "descriptionPanel").transform, dailySchedulePanel, "textName", "textStart", "textEnd", "textWeekday");
         DailyConfirmWindow dailyConfirmWindow = Inspector.Get<DailyConfirmWindow>(timeTableUI, "dailyConfirmWindow");
         Inspector.FillArray(dailyConfirmWindow, "toggleDays", 7);
         Under(Inspector.Get<GameObject>(dailyConfirmWindow, "daysBase").transform, dailyConfirmWindow, "toggleDays");
@@ -258,7 +288,7 @@ public static class GameBuilder
         // Screens start hidden; their Show activates them.
         foreach (MonoBehaviour screen in new MonoBehaviour[] { ui.lifeUI, ui.behaviorUI, itemUI, goOutUI, calendarUI,
             abilityUI, achievementUI, jobUI, skillUI, recipeUI, shopUI, ui.timeUI, timeTableUI,
-            systemMenu, saveMenu, messageWindow, moneyWindow, ui.yesNoWindow, guideUI })
+            systemMenu, saveMenu, messageWindow, moneyWindow, ui.yesNoWindow, guideUI, dailyConfirmWindow })
         {
             screen.gameObject.SetActive(false);
         }

@@ -162,4 +162,17 @@ public class BillTests : GameTest
         Run("call CalendarUI OnPrev\nwait 1");
         Assert.Contains("textMonth: IV月", Screen());
     }
+
+    // The pointer on a bill's icon in the calendar shows its state.
+    [Fact]
+    public void BillIconShowsTheBillsStateWhileThePointerIsOnIt()
+    {
+        NewGame();
+        Water(0, 11, 0);
+        Run("call LifeUI OnCalender\nwait 1\ncall EventTrigger#2 OnPointerEnter Left\nwait 1");
+        Assert.Contains("bills[2]/BillDescription/textState: 延滞中", Screen());
+        Assert.Contains("bills[2]/BillDescription/textLimit: 次の支払いまで29日", Screen());
+        Run("call EventTrigger#2 OnPointerExit Left\nwait 1");
+        Assert.DoesNotContain("BillDescription", Screen());
+    }
 }

@@ -145,4 +145,21 @@ public class ScheduleTests : GameTest
         Assert.Equal(1, gc.jobManager.GetJobInfo(gc.jobManager.GetJob(Job.TYPE.ADDRESSSEAL)).workingTime);
         Assert.Empty(Engine.Errors);
     }
+
+    // Each meter opens the list of its behaviors; a primary's list leads on to a related parameter's.
+    [Fact]
+    public void EveryMeterOpensItsBehaviorList()
+    {
+        NewGame();
+        MeterBar[] meters = Inspector.Get<MeterBar[]>(gc.uiManager.lifeUI, "meters");
+        for (int i = 0; i < meters.Length; i++)
+        {
+            Run("call LifeUI SelectParameter " + i + "\nwait 1");
+            Assert.Contains("behaviorList/parameterTitle: " + meters[i].parameter.name, Screen());
+            Run("call BehaviorList OnClose\nwait 1");
+        }
+        Run("call LifeUI SelectParameter 0\nwait 1\ncall ParameterSet OnClick 1\nwait 1");
+        Assert.Contains("behaviorList/parameterTitle: ストレス", Screen());
+        Assert.Empty(Engine.Errors);
+    }
 }

@@ -63,6 +63,13 @@ namespace UnityEngine
             return new GameObject(name, true);
         }
 
+        // Logs an exception that game code threw in a handler the host called, and goes on, as
+        // the engine does.
+        public static void Report(Exception e, object target, string what)
+        {
+            EngineCore.ReportException(e, target, what);
+        }
+
         // Exceptions thrown by game code that the engine caught and logged (message and stack).
         public static IReadOnlyList<string> Errors
         {
