@@ -694,6 +694,7 @@ public class LifeScene : SceneBase, MiniGameOwner
         // Returns false when there is no current milestone, so the caller (TerminatePhase)
         // continues into the next phase. True means this method now owns resuming the scene.
         if (gameController.curMilestone == null) return false;
+        gameController.milestoneManager.isCompleted = true;
         StopBGM(0.1f);
         StartPause(false);
         gameController.uiManager.lifeUI.HideWaitCommandWindow();

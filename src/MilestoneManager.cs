@@ -37,8 +37,9 @@ public class MilestoneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// True once, on the call that finds the current milestone's goal reached. TIME counts hours
-	/// (2 cells each) since StartMilestone; MONEY compares curMoney.
+	/// True while the current milestone's goal is reached and its completion not yet shown
+	/// (LifeScene.OnCompleteMilestone sets isCompleted). TIME counts hours (2 cells each) since
+	/// StartMilestone; MONEY compares curMoney.
 	/// </summary>
 	public bool UpdateProgress()
 	{
@@ -58,10 +59,6 @@ public class MilestoneManager : MonoBehaviour
 			case Milestone.CATEGORY.MONEY:
 				reached = gameController.curMoney >= milestone.goal;
 				break;
-		}
-		if( reached )
-		{
-			isCompleted = true;
 		}
 		return reached;
 	}

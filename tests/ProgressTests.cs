@@ -125,6 +125,7 @@ public class ProgressTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    // Reached at its goal until its completion is shown, then no more.
     [Fact]
     public void MilestoneIsReachedOnceAtItsGoal()
     {
@@ -134,6 +135,8 @@ public class ProgressTests : GameTest
         Assert.False(gc.milestoneManager.UpdateProgress());
         gc.milestoneManager.startTime = gc.totalTime - 48;
         Assert.True(gc.milestoneManager.UpdateProgress());
+        Assert.True(gc.milestoneManager.UpdateProgress());
+        Assert.True(GameController.FindLifeScene().OnCompleteMilestone());
         Assert.False(gc.milestoneManager.UpdateProgress());
         Assert.Equal(Milestone.TYPE.SPEND_24_HOURS, gc.curMilestone.type);
     }

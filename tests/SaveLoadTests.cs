@@ -164,4 +164,23 @@ public class SaveLoadTests : GameTest
         Assert.False(gc.IsScenarioOngoing());
         Assert.True(gc.totalTime > 15);
     }
+
+    // A game saved with its goal reached, before the hour's end checked it, completes the goal once
+    // loaded, at the next behavior's end.
+    [Fact]
+    public void LoadedGameCompletesAGoalReachedBeforeItsSave()
+    {
+        NewGame();
+        gc.curMilestone = gc.milestoneManager.StartMilestone(Milestone.TYPE.EARN_10K_YEN);
+        gc.curMoney = 10300;
+        SaveToSlot(1);
+        ToTitle();
+        Run("call TopScene OnContinue\nwait 1\ncall SaveMenu OnSlot 1\nwait 2");
+
+        Assert.True(Engine.RunUntil(() => Screen().Contains("milestoneWindow/textTitle: 目標達成！"), 40));
+        Run("call MilestoneWindow OnClose\nwait 1");
+        PlayScenario();
+        Assert.True(gc.isAchievementOpened && gc.isAbilityOpened);
+        Assert.Equal(Milestone.TYPE.EARN_50K_YEN, gc.curMilestone.type);
+    }
 }
