@@ -1440,8 +1440,9 @@ public class LifeUI : MonoBehaviour
         showDetailInfo = value;
         GameController.Instance.settingsData.showParameter = showDetailInfo;
         GameController.Instance.settingsData.showSchedule = showDetailInfo;
-        // The info toggle drives both the settings flags and the button tint. textColors[3] marks
-        // on.
+        showParameterChange = showScheduleChange = showDetailInfo;
+        // The info toggle drives both the settings flags, the flags in force and the button tint.
+        // textColors[3] marks on.
         detailInfoImage.color = showDetailInfo ? GameController.textColors[3] : Color.white;
     }
     public bool AcceptJobProc(Job job)

@@ -183,4 +183,16 @@ public class SaveLoadTests : GameTest
         Assert.True(gc.isAchievementOpened && gc.isAbilityOpened);
         Assert.Equal(Milestone.TYPE.EARN_50K_YEN, gc.curMilestone.type);
     }
+
+    // Settings saved with the info off: after a restart the info button still shows what is scheduled.
+    [Fact]
+    public void InfoButtonShowsTheSchedulePanelAfterARestart()
+    {
+        NewGame();
+        SaveToSlot(1);
+        GameBuilder.Build(1);
+        Run("call TopScene OnContinue\nwait 1\ncall SaveMenu OnSlot 1\nwait 2\ncall LifeUI OnInfoButton\ncall LifeUI OnBehaviorButton\nwait 1\n" +
+            "call BehaviorUI SelectCategory 1\nwait 1\ncall BehaviorUI SelectBehaviour 2\nwait 1\ncall TimeUI OnOk\nwait 1");
+        Assert.Contains("schedulePanel/textName", Screen());
+    }
 }
