@@ -382,6 +382,7 @@ public static class GameBuilder
                 figurePrefabs[f].GetComponent<ConversationFigure>().figureType = (ConversationChara.FIGURE_TYPE)f;
             }
             Inspector.Set(charas[i], "figurePrefabs", figurePrefabs);
+            charas[i].gameObject.SetActive(false);
         }
         Inspector.Set(cui, "charas", charas);
         charaLayer.SetActive(false);

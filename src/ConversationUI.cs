@@ -305,6 +305,12 @@ public class ConversationUI : MonoBehaviour
             scene.HideSelection();
         }
         Hide();
+        // The skipped scene's portraits leave with it.
+        foreach (ConversationChara chara in charas)
+        {
+            chara.waitingNext = false;
+            chara.Hide(false);
+        }
         SingletonMonoBehaviour<GameController>.Instance.scenarioManager.SkipScenario();
     }
 

@@ -146,6 +146,7 @@ public class SystemMenu : MonoBehaviour
 
         // 残りのチュートリアル(シナリオ)を飛ばす
         gameController.OnSkipTutorial();
+        gameController.uiManager.conversationUI.Hide();
         gameController.scenarioManager.SkipScenario();
         // The skipped scenario's StartLifeScene is not carried out: the scene waits for a command.
         popupWindow.Hide(delegate {

@@ -95,21 +95,58 @@ public class ScenarioTests : GameTest
         Assert.Equal(taken, gc.variableManager.GetFlagValueByName("FirstDayFinished"));
     }
 
+    // The tutorial, skipped from the system menu, keeps the first goal and the first day's end; the
+    // first wait for a command is then explained once, even when skipped.
     [Fact]
-    public void SkipRunsTheSceneChangeAndEndsWithoutTheFlags()
+    public void SkippedTutorialKeepsTheFirstGoalAndTheFirstWaitIsExplainedOnce()
     {
-        // The skip button shows once the prologue's choice is behind.
-        Run("call TopScene OnNewGame\nwait 2");
-        Assert.Equal("", Run("call ConversationUI OnSkip"));
-        Assert.True(gc.IsScenarioOngoing());
-        ClickUntil("……ちゃんとやっていけるかな？");
-        Run("call DialogBox OnClick\nwait 1\ncall ConversationScene OnOption 0\nwait 2");
-        ClickUntil("仕送りの5千円で");
-        Run("call ConversationUI OnSkip\nwait 3");
+        Run("call TopScene OnNewGame\nwait 1");
+        for (int i = 0; i < 100 && gc.tutorialFlagIndex != 20; i++)
+        {
+            Commands.Execute(Screen().Contains("/Option00:") ? "call ConversationScene OnOption 0" : "call DialogBox OnClick");
+            Run("wait 0.5");
+        }
+        Run("call MilestoneWindow OnClose\nwait 1\ncall LifeUI OnSystemButton\nwait 1\ncall SystemMenu OnSkipTutorial\nwait 2");
         Assert.False(gc.IsScenarioOngoing());
-        Assert.Equal(GameController.SCENE_TYPE.LIFE, gc.curSceneType);
-        Assert.NotNull(GameController.FindLifeScene());
-        Assert.False(gc.variableManager.GetFlagValueByName("FirstDayFinished"));
+        Assert.True(gc.variableManager.GetFlagValueByName("FirstDayFinished"));
+        Assert.Contains("textMilestone: とりあえず24時間を過ごしてみよう", Screen());
+        Assert.False(Inspector.Get<GameObject>(gc.uiManager.conversationUI, "systemButtons").activeInHierarchy);
+
+        gc.curTime = gc.totalTime = 28;
+        string wait = "次の行動が決まっていないと、待機します。";
+        Assert.True(Engine.RunUntil(() => Line().Contains(wait), 30));
+        Run("call ConversationUI OnSkip\nwait 1");
+        Assert.False(Engine.RunUntil(() => Line().Contains(wait), 30));
+        Assert.True(gc.totalTime > 30);
+        Assert.Empty(Engine.Errors);
+    }
+
+    // A skipped first-time scene keeps what it gives and is not played again.
+    [Fact]
+    public void SkippedFirstTimeSceneIsNotPlayedAgain()
+    {
+        NewGame();
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 13\nwait 2");
+        Assert.Contains("内職なら家でできるね。", Line());
+        Run("call ConversationUI OnSkip\nwait 1");
+        Assert.False(gc.IsScenarioOngoing());
+        Assert.True(gc.miniGameAvailable);
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 14\nwait 2");
+        Assert.False(gc.IsScenarioOngoing());
+    }
+
+    // A skipped scene takes its portraits with it and still hands on to what follows it.
+    [Fact]
+    public void SkippedSceneLeavesNoPortrait()
+    {
+        NewGame();
+        gc.milestoneManager.startTime -= 48;
+        Assert.True(Engine.RunUntil(() => Screen().Contains("目標達成！"), 40));
+        Run("call MilestoneWindow OnClose\nwait 2");
+        Assert.Contains("やっほー！遊びに来たよ！", Line());
+        Run("call ConversationUI OnSkip\nwait 1");
+        Assert.All(Inspector.Get<ConversationChara[]>(gc.uiManager.conversationUI, "charas"), c => Assert.False(c.gameObject.activeSelf));
+        Assert.Equal(Milestone.TYPE.EARN_10K_YEN, gc.curMilestone.type);
     }
 
     [Fact]
