@@ -2,8 +2,9 @@
 // into the scenes; here each asset class has one file, Resources/Data/<Class>.json, an array of objects
 // with the class's serialized fields. A field that refers to another asset holds its ID (an array
 // of IDs for an array field), resolved once every file is loaded. A Sprite field holds a
-// Resources path (a blank placeholder is loaded); a GameObject field (a mini-game) names a prefab
-// the host lays out in Prefabs, and stays null where no art ships (animations).
+// Resources path (a blank placeholder is loaded); a GameObject field (a mini-game, the travel
+// animation) names a prefab the host lays out in Prefabs, and stays null where no art ships (the
+// other animations).
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -61,6 +61,8 @@ public static class GameBuilder
         GameObject miniGame = Prefab<MiniGame>("MiniGameTyping");
         miniGame.GetComponent<MiniGame>().type = MiniGame.TYPE.TYPING;
         DesignerData.Prefabs["MiniGameTyping"] = miniGame;
+        // The travel animation the destinations share: no art, but it slides in and out.
+        DesignerData.Prefabs["TravelAnimation"] = Prefab<BehaviorAnimation>("TravelAnimation");
         DesignerData.LoadInto(gc);
 
         gc.uiManager = BuildUI(root.transform, gc);
@@ -148,6 +150,7 @@ public static class GameBuilder
         // The categories and history sit in the base window, a category's behaviors in the select window.
         Under(Inspector.Get<SlideWindow>(ui.behaviorUI, "baseWindow").transform, ui.behaviorUI, "categoryIcons", "jobButton", "historyBase");
         Under(Inspector.Get<SlideWindow>(ui.behaviorUI, "selectWindow").transform, ui.behaviorUI, "behaviorTitle", "behaviorIcon", "buttons");
+        Targets(ui.behaviorUI, "UpperLevelButton", "BehaviorCancelButton");
         Inspector.Set(ui.behaviorUI, "historyItemPrefab", Prefab<HistoryItem>("HistoryItem"));
         BehaviorList behaviorList = Inspector.Get<BehaviorList>(ui.behaviorUI, "behaviorList");
         Inspector.Set(behaviorList, "popupWindow", behaviorList.gameObject.AddComponent<PopupWindow>());
@@ -231,17 +234,22 @@ public static class GameBuilder
         Inspector.Set(recipeUI, "recipeItemPrefab", TextPrefab("RecipeItem"));
         ShopUI shopUI = Add<ShopUI>(t);
         Inspector.Set(shopUI, "shopItemPrefab", TextPrefab("ShopItem"));
+        Targets(shopUI, "ShopCloseButton");
+        Targets(calendarUI, "CalendarCloseButton");
 
         ui.timeUI = Add<TimeUI>(t);
         Inspector.Set(ui.timeUI, "bandPrefab", Prefab<TimeBandIcon>("TimeBandIcon"));
+        Targets(ui.timeUI, "TimeOkButton");
         Under(Inspector.Get<GameObject>(ui.timeUI, "pickerBase").transform, ui.timeUI, "textBehavior", "textRange", "textPriority");
         TimeTableUI timeTableUI = Add<TimeTableUI>(t);
         Inspector.Set(timeTableUI, "dailyItemPrefab", TextPrefab("DailyItem"));
+        Targets(timeTableUI, "DailyAddButton", "DailyOkButton", "DailyCloseButton");
         Under(Inspector.Get<GameObject>(timeTableUI, "pickerBase").transform, timeTableUI, "textPicker");
         DailySchedulePanel dailySchedulePanel = Inspector.Get<DailySchedulePanel>(timeTableUI, "dailySchedulePanel");
         Under(Inspector.Get<DescriptionPanel>(dailySchedulePanel, "descriptionPanel").transform, dailySchedulePanel, "textName", "textStart", "textEnd", "textWeekday");
         DailyConfirmWindow dailyConfirmWindow = Inspector.Get<DailyConfirmWindow>(timeTableUI, "dailyConfirmWindow");
         Inspector.FillArray(dailyConfirmWindow, "toggleDays", 7);
+        Targets(dailyConfirmWindow, "ConfirmOkButton");
         Under(Inspector.Get<GameObject>(dailyConfirmWindow, "daysBase").transform, dailyConfirmWindow, "toggleDays");
         Inspector.Get<UnityEngine.UI.Toggle>(dailyConfirmWindow, "toggleWeekday").onValueChanged.AddListener(on => dailyConfirmWindow.OnToggleWeekday());
         for (int i = 0; i < 7; i++)
@@ -260,6 +268,10 @@ public static class GameBuilder
 
         GuideUI guideUI = Add<GuideUI>(t);
         Inspector.FillArray(guideUI, "guides", 24);
+        // The guide's art, as a text the screen command prints while the guide shows.
+        GameObject guideLabel = new GameObject("label");
+        guideLabel.transform.SetParent(guideUI.transform, false);
+        guideLabel.AddComponent<TMPro.TextMeshProUGUI>().text = "ガイド";
         ui.uiEffect = Add<UIEffect>(t);
         Inspector.FillArray(ui.uiEffect, "effects", Enum.GetValues(typeof(UIEffect.EX_TYPE)).Length);
         ui.uiMask = Add<UIMask>(t);
@@ -298,6 +310,15 @@ public static class GameBuilder
         }
         maskPanel.gameObject.SetActive(false);
         return ui;
+    }
+
+    // Controls the tutorial's mask finds by name (UIManager.ShowUIMask), as the scene names them.
+    private static void Targets(UnityEngine.Component screen, params string[] names)
+    {
+        foreach (string name in names)
+        {
+            new GameObject(name).transform.SetParent(screen.transform, false);
+        }
     }
 
     // The labels a scene's buttons carry, as texts the screen command prints.
@@ -357,8 +378,8 @@ public static class GameBuilder
         {
             quotaInfo.gameObject.SetActive(false);
         }
-        // The button the tutorial highlights by name.
-        new GameObject("BehaviorButton").transform.SetParent(lifeUI.transform, false);
+        // The buttons the tutorial highlights by name.
+        Targets(lifeUI, "BehaviorButton", "GoOutButton", "DailyButton", "CalenderButton");
         return lifeUI;
     }
 

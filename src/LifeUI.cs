@@ -1297,6 +1297,7 @@ public class LifeUI : MonoBehaviour
                     // maximum priority so it cuts in at once. The usual time selection is skipped.
                     ScheduleItem item = gameController.scheduleManager.AddSchedule(gameController.totalDay, gameController.curTime, gameController.totalDay, gameController.curTime, behavior, out removed);
                     item.priority = ScheduleItem.MAX_PRIORITY;
+                    gameController.ClearTutorialFlag(31);
                     lifeScene.EndPause();
                     BackToPrevState();
                     lifeScene.OnScheduleSet();

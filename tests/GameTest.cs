@@ -48,29 +48,37 @@ public abstract class GameTest : IDisposable
         return Commands.Execute("screen");
     }
 
-    // Plays the running scenario to its end as a player would: the first option of a choice, the
-    // control the tutorial waits on, otherwise a click on the dialog box.
+    // Plays the running scenario to its end as a player would: the first option of a choice,
+    // otherwise a click on the dialog box.
     protected void PlayScenario()
     {
         for (int i = 0; i < 400 && gc.IsScenarioOngoing(); i++)
         {
-            if (Screen().Contains("/Option00:")) Commands.Execute("call ConversationScene OnOption 0");
-            else if (gc.tutorialFlagIndex == 20) Commands.Execute("call LifeUI OnBehaviorButton");
-            else if (gc.tutorialFlagIndex == 38) Commands.Execute("call BehaviorUI OnCancel");
-            else Commands.Execute("call DialogBox OnClick");
+            Commands.Execute(Screen().Contains("/Option00:") ? "call ConversationScene OnOption 0" : "call DialogBox OnClick");
             Engine.Run(0.5f);
         }
         Assert.False(gc.IsScenarioOngoing());
     }
 
-    // A new game from the title, through the prologue into the life scene.
-    protected LifeScene NewGame()
+    // A new game from the title, through the prologue's talk up to its tutorial's first step.
+    protected void NewGameIntoTutorial()
     {
         Run("call TopScene OnNewGame\nwait 1");
-        PlayScenario();
-        // The prologue ends by starting the first milestone; its window waits for a click.
-        Run("call MilestoneWindow OnClose");
-        Engine.Run(1f);
+        for (int i = 0; i < 100 && gc.tutorialFlagIndex != 1; i++)
+        {
+            Commands.Execute(Screen().Contains("/Option00:") ? "call ConversationScene OnOption 0" : "call DialogBox OnClick");
+            Engine.Run(0.5f);
+        }
+        Assert.Equal(1, gc.tutorialFlagIndex);
+    }
+
+    // A new game into the life scene: the first goal's window closed and the tutorial skipped from
+    // the system menu.
+    protected LifeScene NewGame()
+    {
+        NewGameIntoTutorial();
+        Run("call MilestoneWindow OnClose\nwait 1\ncall LifeUI OnSystemButton\nwait 1\ncall SystemMenu OnSkipTutorial\nwait 1");
+        Assert.False(gc.IsScenarioOngoing());
         LifeScene lifeScene = GameController.FindLifeScene();
         Assert.NotNull(lifeScene);
         return lifeScene;

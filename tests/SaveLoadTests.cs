@@ -136,17 +136,6 @@ public class SaveLoadTests : GameTest
         Assert.Equal(clean, Regex.Replace(Snapshot(gc), "\"\\w{8}\"", "ID"));
     }
 
-    // A new game up to the tutorial step that waits on the behavior button.
-    private void NewGameIntoTutorial()
-    {
-        Run("call TopScene OnNewGame\nwait 1");
-        for (int i = 0; i < 100 && gc.tutorialFlagIndex != 20; i++)
-        {
-            Commands.Execute(Screen().Contains("/Option00:") ? "call ConversationScene OnOption 0" : "call DialogBox OnClick");
-            Engine.Run(0.5f);
-        }
-    }
-
     [Fact]
     public void SkippedOrLeftTutorialLetsTheLifeSceneRun()
     {
