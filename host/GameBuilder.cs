@@ -196,13 +196,14 @@ public static class GameBuilder
 
         CalendarUI calendarUI = Add<CalendarUI>(t);
         Inspector.Set(calendarUI, "slideWindow", Add<SlideWindow>(calendarUI.transform, "slideWindow"));
-        Inspector.FillArray(calendarUI, "dayButtons", 42);
-        Inspector.FillArray(calendarUI, "dayTexts", 42);
+        UnityEngine.UI.Button[] dayButtons = (UnityEngine.UI.Button[])Inspector.FillArray(calendarUI, "dayButtons", 42);
+        TMPro.TMP_Text[] dayTexts = (TMPro.TMP_Text[])Inspector.FillArray(calendarUI, "dayTexts", 42);
         Inspector.FillArray(calendarUI, "dots", GameController.MAX_MONTH);
         Transform[] billIcons = (Transform[])Inspector.FillArray(calendarUI, "bills", gc.bills.Length);
-        for (int i = 0; i < 42; i++)
+        // Each day's number sits on its button.
+        for (int i = 0; i < dayTexts.Length; i++)
         {
-            Inspector.Get<TMPro.TMP_Text[]>(calendarUI, "dayTexts")[i].transform.SetParent(Inspector.Get<UnityEngine.UI.Button[]>(calendarUI, "dayButtons")[i].transform, false);
+            dayTexts[i].transform.SetParent(dayButtons[i].transform, false);
         }
         // A bill's state shows while the pointer is on its icon.
         for (int i = 0; i < billIcons.Length; i++)
