@@ -172,8 +172,8 @@ public class BehaviorDescription : MonoBehaviour
             descRequired.text = "";
         }
 
-        // Starts a fade-in from 0 when hidden or hiding; SHOWING and SHOWN are left as they are so
-        // the panel does not flicker.
+        // Starts a fade-in from 0 when hidden, and from the current alpha when hiding; SHOWING and
+        // SHOWN are left as they are so the panel does not flicker.
         switch (state)
         {
             case STATE.NONE:
@@ -185,7 +185,6 @@ public class BehaviorDescription : MonoBehaviour
 
             case STATE.HIDING:
                 {
-                    descCanvasGroup.alpha = 0.0f;
                     state = STATE.SHOWING;
                 }
                 break;

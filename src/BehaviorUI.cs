@@ -433,6 +433,8 @@ public class BehaviorUI : MonoBehaviour
 				// parent's.
 				buttons[i].SetIconColor(GameController.categoryColors[(int)curBehaviors[i].category]);
 				buttons[i].gameObject.SetActive(true);
+				buttons[i].SetInteractable(forSchedule || SingletonMonoBehaviour<GameController>.Instance.behaviorManager
+					.IsBehaviorAvailable(curBehaviors[i]) == BehaviorManager.BEHAVIOR_CONDITION.AVAILABLE);
 			}
 			else
 			{

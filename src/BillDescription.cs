@@ -31,7 +31,7 @@ public class BillDescription : DescriptionPanel
             // before expiry.
             case Bill.PAYMENT_STATE.EXPIRED_DAY:
                 textState.text = "延滞中";
-                textLimit.text = string.Format("次の支払いまで{0}日", gameController.GetRamainDaysToExpire(bill.type));
+                textLimit.text = string.Format("延滞期限まで{0}日", gameController.GetRamainDaysToExpire(bill.type));
                 textLimit.gameObject.SetActive(true);
                 break;
             case Bill.PAYMENT_STATE.EXPIRED:

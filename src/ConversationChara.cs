@@ -224,14 +224,15 @@ public class ConversationChara : MonoBehaviour
                 }
                 else
                 {
-                    // Each frame picks a fresh random offset up to 20 units on both axes; y is not
-                    // added to POS_Y, so side portraits shake around y = 0.
+                    // Each frame picks a fresh random offset up to 20 units on both axes, around
+                    // curFixPos and POS_Y for side portraits.
                     Vector3 pos = new Vector3(
                         Random.Range(-SHAKE_DISTANCE, SHAKE_DISTANCE),
                         Random.Range(-SHAKE_DISTANCE, SHAKE_DISTANCE), 0);
                     if (direction != GameController.DIRECTION2D.CENTER)
                     {
                         pos.x += curFixPos;
+                        pos.y += POS_Y;
                     }
 
                     transform.localPosition = pos;
@@ -604,7 +605,7 @@ public class ConversationChara : MonoBehaviour
             transform.localPosition = new Vector3(curFixPos, POS_Y, 0);
             // durationRatio scales the slide, e.g. 0.5 gives 0.1 s; a ratio above 1 is capped back
             // to 0.2 s.
-            slideDuration = SLIDE_DURATION * durationRatio;
+            slideDuration = Mathf.Min(SLIDE_DURATION * durationRatio, SLIDE_DURATION);
             timer = slideDuration;
             fadeDuration = (slideDuration < SLIDE_DURATION) ? slideDuration : SLIDE_DURATION;
             timer = fadeDuration;

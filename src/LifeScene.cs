@@ -225,13 +225,13 @@ public class LifeScene : SceneBase, MiniGameOwner
         }
 
         // An hour ended before the scene was (re)entered, so its pending wrap-up is finished
-        // first. TerminatePhase may start the next phase itself and may pause for bills or
+        // first. TerminatePhase starts the next phase itself and may pause for bills or
         // messages.
         if (gameController.isTerminationNeeded)
         {
+            state = STATE.IN_PHASE;
+            curPhase = PHASE.ENDING;
             TerminatePhase(gameController.isBehaviorEnded);
-            if (sceneJustLoaded) StartWaiting();
-            else StartPhase();
             return;
         }
 
@@ -629,7 +629,7 @@ public class LifeScene : SceneBase, MiniGameOwner
         }
         else
         {
-            timer = 0;
+            timer = WAIT_DURATION;
             state = STATE.WAIT;
         }
         paused = false;
@@ -789,8 +789,8 @@ public class LifeScene : SceneBase, MiniGameOwner
                             (result) =>
                             {
                                 // A result of 1 ends the run through the rank_up3 scenario. Any
-                                // other result clears the milestone and wraps up the hour as a
-                                // finished behavior.
+                                // other result clears the milestone, resumes the scene and wraps
+                                // up the hour as a finished behavior.
                                 if (result == 1)
                                 {
                                     gameController.isTerminationNeeded = false;
@@ -806,10 +806,11 @@ public class LifeScene : SceneBase, MiniGameOwner
                                 else
                                 {
                                     gameController.milestoneManager.ClearMilestone();
+                                    EndPause(false);
                                     TerminatePhase(true);
                                 }
                             });
-                    break;
+                    return;
             }
             state = STATE.WAIT_COMMAND;
             SingletonMonoBehaviour<GameController>.Instance.uiManager.lifeUI.ShowWaitCommandWindow();
@@ -2753,8 +2754,8 @@ public class LifeScene : SceneBase, MiniGameOwner
             gameController.StartScenarioFromLifeScene("it_ceo2", true, (lifeScene) => {
                 if (lifeScene != null)
                 {
-                    lifeScene.OnEventEnd();
                     lifeScene.EndPause(false);
+                    lifeScene.OnEventEnd();
                 }
             });
         }

@@ -1401,7 +1401,7 @@ public class LifeUI : MonoBehaviour
                                         });
                                         return;
                                     }
-                                    AcceptJobProc(job);
+                                    if (AcceptJobProc(job)) return;
                                     break;
                                 }
 
@@ -1727,11 +1727,12 @@ public class LifeUI : MonoBehaviour
                 return;
             }
             // A minigame of the same type is already running, so the call is ignored. A different
-            // type is instantiated even though one exists.
+            // type replaces the running one.
             if (curMiniGame.type == miniGame.type)
             {
                 return;
             }
+            AbortMiniGame();
         }
 
         GameObject obj = Instantiate(prefab);

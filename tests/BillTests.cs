@@ -171,7 +171,7 @@ public class BillTests : GameTest
         Water(0, 11, 0);
         Run("call LifeUI OnCalender\nwait 1\ncall EventTrigger#2 OnPointerEnter Left\nwait 1");
         Assert.Contains("bills[2]/BillDescription/textState: 延滞中", Screen());
-        Assert.Contains("bills[2]/BillDescription/textLimit: 次の支払いまで29日", Screen());
+        Assert.Contains("bills[2]/BillDescription/textLimit: 延滞期限まで29日", Screen());
         Run("call EventTrigger#2 OnPointerExit Left\nwait 1");
         Assert.DoesNotContain("BillDescription", Screen());
     }

@@ -125,6 +125,27 @@ public class ProgressTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    // The last goal asks whether to end the game, and the scene waits for the answer.
+    [Fact]
+    public void LastMilestoneWaitsForTheAnswerToEndTheGame()
+    {
+        NewGame();
+        gc.curMilestone = gc.milestoneManager.StartMilestone(Milestone.TYPE.EARN_300K_YEN);
+        gc.curMoney = 300000;
+        WaitFor("milestoneWindow/textTitle: 目標達成！");
+        Run("call MilestoneWindow OnClose\nwait 1");
+        string screen = Screen();
+        Assert.Contains("YesNoWindow/textMessage: 所持金が目標額に達しました", screen);
+        Assert.DoesNotContain("textRemain", screen);
+        int progress = gc.timeSelProgress;
+        Run("wait 12");
+        Assert.Equal(progress, gc.timeSelProgress);
+
+        Run("call YesNoWindow OnNo\nwait 12");
+        Assert.NotEqual(progress, gc.timeSelProgress);
+        Assert.Null(gc.curMilestone);
+    }
+
     // Reached at its goal until its completion is shown, then no more.
     [Fact]
     public void MilestoneIsReachedOnceAtItsGoal()

@@ -173,6 +173,26 @@ public class SaveLoadTests : GameTest
         Assert.Equal(Milestone.TYPE.EARN_50K_YEN, gc.curMilestone.type);
     }
 
+    // A game saved while the hour's wrap-up waits on its pay window goes on from the next hour once
+    // loaded, without waiting for a command first.
+    [Fact]
+    public void GameSavedDuringTheHoursWrapUpStartsTheNextHourOnceLoaded()
+    {
+        NewGame();
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 13\nwait 1");
+        PlayScenario();
+        Run("call LifeUI OnJobButton\nwait 1\ncall JobUI OnAccept 13\nwait 1\ncall TimeUI OnOk");
+        Assert.True(Engine.RunUntil(() => Screen().Contains("MoneyWindow#0.OnOk"), 40));
+        SaveToSlot(3);
+        int totalTime = gc.totalTime;
+        ToTitle();
+        Run("call TopScene OnContinue\nwait 1\ncall SaveMenu OnSlot 3\nwait 2");
+
+        Assert.Equal(LifeScene.STATE.IN_PHASE, GameController.FindLifeScene().state);
+        Assert.DoesNotContain("textRemain", Screen());
+        Assert.Equal(totalTime, gc.totalTime);
+    }
+
     // Settings saved with the info off: after a restart the info button still shows what is scheduled.
     [Fact]
     public void InfoButtonShowsTheSchedulePanelAfterARestart()
