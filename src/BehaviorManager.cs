@@ -491,10 +491,10 @@ public class BehaviorManager : MonoBehaviour
             parameterManager.GetCurValueRatio(Parameter.TYPE.BOREDOM) >= 0.3f)
         {
             item = null;
-            // Only 8 of the 9 shuffled slots are tried, so one stress behavior is skipped on each
-            // call. Any number outside 1..9 is ignored by the default branch.
+            // Each of the 9 shuffled slots is tried. Any number outside 1..9 is ignored by the
+            // default branch.
             int[] behaviorNumbers = Utility.RandomNumbersInRange(1, 9);
-            for(int i=0; i<8; ++i)
+            for(int i=0; i<9; ++i)
             {
                 int nRand = behaviorNumbers[i];
                 Behavior.TYPE type;
@@ -664,6 +664,12 @@ public class BehaviorManager : MonoBehaviour
                 if (gameController.storage.GetItemCountForCategory(Item.CATEGORY.ANIME_GOODS) <= 0)
                 {
                     return BEHAVIOR_CONDITION.NO_ANIME_GOODS;
+                }
+                break;
+            case Behavior.TYPE.MAKEUP:
+                if (gameController.storage.GetItemCountForCategory(Item.CATEGORY.COSMETIC) <= 0)
+                {
+                    return BEHAVIOR_CONDITION.NO_COSMETIC;
                 }
                 break;
         }

@@ -134,6 +134,7 @@ public class Storage : MonoBehaviour
                     if (storageItem.item.type == item.type && storageItem.date == curDay)
                     {
                         storageItem.count += count;
+                        storageItem.quantity += item.category == Item.CATEGORY.INGREDIENT ? ((Ingredient)item).quantity * count : count;
                         return;
                     }
                 }
@@ -145,6 +146,7 @@ public class Storage : MonoBehaviour
                     if (storageItem.item.type == item.type)
                     {
                         storageItem.count += count;
+                        storageItem.quantity += item.category == Item.CATEGORY.INGREDIENT ? ((Ingredient)item).quantity * count : count;
                         return;
                     }
                 }
@@ -224,18 +226,19 @@ public class Storage : MonoBehaviour
                         else
                         {
                             count -= storageItem.quantity;
-                            // The entry is already removed, but the count checks below still run
-                            // against it with the remaining amount.
-                            items.RemoveAt(i);
+                            // The rest is taken from the next entry, which has shifted into index i.
+                            items.RemoveAt(i--);
+                            continue;
                         }
                     }
                 }
 
                 if (storageItem.item.countType == Item.COUNT_TYPE.INDEPENDENT)
                 {   //主に調理器具用
-                    // Only one unit per entry, so the entry goes and the search keeps looking with
-                    // the same count.
-                    items.RemoveAt(i);
+                    // Only one unit per entry, so the entry goes and the search keeps looking for
+                    // the rest of the count.
+                    items.RemoveAt(i--);
+                    if (--count == 0) return;
                 }
                 else if (storageItem.count == count)
                 {   //同じだった場合、またはそれ以下だった場合の削除
@@ -245,9 +248,8 @@ public class Storage : MonoBehaviour
                 else if (storageItem.count < count)
                 {
                     count -= storageItem.count;
-                    // i is not moved back after RemoveAt, so the entry that shifted into index i
-                    // is skipped on this pass.
-                    items.RemoveAt(i);
+                    // i is moved back, so the entry that shifted into index i is checked next.
+                    items.RemoveAt(i--);
                 }
                 else
                 {

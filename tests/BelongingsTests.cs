@@ -64,6 +64,40 @@ public class BelongingsTests : GameTest
         Assert.Equal(afterOneUsed, gc.storage.GetItemCountText(type));
     }
 
+    // Bought on separate days, then more used than the first entry holds, as cooking does.
+    [Theory]
+    [InlineData(Item.TYPE.RICE, 2, 7, 3)]      // an entry of 5 each: 3 of the second are left
+    [InlineData(Item.TYPE.ONIGIRI, 2, 2, 0)]   // a stack a day
+    [InlineData(Item.TYPE.FIGURE, 3, 1, 2)]    // one unit an entry
+    public void UsingItemsTakesTheAmountAskedAcrossEntries(Item.TYPE type, int entries, int used, int left)
+    {
+        for (int i = 0; i < entries; i++, gc.totalTime += GameController.TIMECELLS_IN_DAY) gc.storage.Own(gc.itemManager.GetItem(type), 1);
+        gc.storage.UseStorageItem(type, used);
+        Assert.Equal(left, gc.storage.items.Sum(i => i.quantity));
+    }
+
+    // An ingredient kept in one stack holds the amount of every pack bought.
+    [Fact]
+    public void StackedIngredientKeepsTheAmountOfEachPack()
+    {
+        Item rice = gc.itemManager.GetItem(Item.TYPE.RICE);
+        rice.countType = Item.COUNT_TYPE.MULTIPLE;
+        gc.storage.Own(rice, 1);
+        gc.storage.Own(rice, 2);
+        gc.storage.UseStorageItem(Item.TYPE.RICE, 12);
+        Assert.Equal(3, gc.storage.items.Sum(i => i.quantity));
+    }
+
+    [Fact]
+    public void MakeupNeedsACosmetic()
+    {
+        Behavior makeup = gc.behaviorManager.GetBehavior(Behavior.TYPE.MAKEUP);
+        gc.behaviorManager.OpenBehavior(Behavior.TYPE.MAKEUP);
+        Assert.Equal(BehaviorManager.BEHAVIOR_CONDITION.NO_COSMETIC, gc.behaviorManager.IsBehaviorAvailable(makeup));
+        gc.storage.Own(gc.itemManager.GetItem(Item.TYPE.LIPSTICK), 1);
+        Assert.Equal(BehaviorManager.BEHAVIOR_CONDITION.AVAILABLE, gc.behaviorManager.IsBehaviorAvailable(makeup));
+    }
+
     [Theory]
     [InlineData(149, false)]
     [InlineData(150, true)]
