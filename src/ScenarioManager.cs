@@ -212,13 +212,14 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
             Initialize();
         }
 
-        scenario = JsonReader.ReadScenario("Scenario/" + filename);
-        if (scenario == null)
+        Scenario nextScenario = JsonReader.ReadScenario("Scenario/" + filename);
+        if (nextScenario == null)
         {
             Debug.Log("No scenario was found");
             return false;
 
         }
+        scenario = nextScenario;
 
         // The entry point must be found before the state flags are reset, since
         // ProccessCurComponent below dereferences curComponent.
@@ -2756,8 +2757,8 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
     /// </summary>        
     private void Func_CloseSlideShow(string[] args)
     {
-        // The state is not set to PAUSING first, so the scenario may keep advancing before this
-        // callback sets it to ONGOING.
+        // The scenario waits until the slideshow has closed.
+        this.scenarioState = SCENARIO_STATE.PAUSING;
         gameController.uiManager.conversationUI.CloseSlideShow(new GeneralCallback(() =>
         {
             this.scenarioState = SCENARIO_STATE.ONGOING;

@@ -260,5 +260,12 @@ public class ScenarioTests : GameTest
         int time = gc.totalTime;
         Run("wait 20");
         Assert.True(gc.totalTime > time);
+
+        // A running scenario goes on to its end.
+        bool ended = false;
+        gc.StartScenario("first_sns", true, () => ended = true);
+        Assert.False(gc.scenarioManager.StartScenario("no_such_scenario", true));
+        PlayScenario();
+        Assert.True(ended);
     }
 }
