@@ -33,10 +33,9 @@ public class Skill : Component
 
     public static string SkillName (TYPE type)
     {
-        // The name table has 13 entries, so CUISINE2 (index 13) has no name here and indexing with
-        // it throws IndexOutOfRangeException.
+        // One name for each TYPE, in the enum's order.
         return new string[] {"PC入力", "プログラミング", "動画編集術", "文章術", "会計術", "コミュニケーション術", "ビジネスマナー",
-                      "小粋なジョーク術", "お掃除術", "収納術", "料理術", "メイク術", "セックスアピール術"}[(int) type];
+                      "小粋なジョーク術", "お掃除術", "収納術", "料理術", "メイク術", "セックスアピール術", "上級料理術"}[(int) type];
     }
 
     public int GetRequiredTime ()

@@ -152,9 +152,7 @@ public class SkillManager : MonoBehaviour
 				{
 					i.isOpened = true;
 				}
-				// For an existing entry this returns true even when the skill stays locked; only a
-				// new entry returns its opened state.
-				return true;
+				return i.isOpened;
 			}
 		}
 		SkillInfo skillInfo = new SkillInfo( GetSkill(type) );

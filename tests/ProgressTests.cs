@@ -50,6 +50,15 @@ public class ProgressTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void JobBoardNamesEverySkillAJobNeeds()
+    {
+        NewGame();
+        gc.jobManager.GetJob(Job.TYPE.BREADFACTORY).requiredSkills = new[] { Skill.TYPE.CUISINE2 };
+        Run("call LifeUI OnJobButton\nwait 1");
+        Assert.Contains("上級料理術(未習得)", Screen());
+    }
+
     [Theory]
     [InlineData(80, true)]
     [InlineData(79, false)]
