@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 14: storage, eating and drinking, cooking, going out and shopping.
+/// Storage, eating and drinking, cooking, going out and shopping.
 /// </summary>
 public class BelongingsTests : GameTest
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12: the life scene runs day by day.
+// The life scene runs day by day.
 public class LifeSceneTests : GameTest
 {
     private int Value(Parameter.TYPE type)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 18: parameter limits, the stomach ache, the hospital, game over and the demo's end.
+// Parameter limits, the stomach ache, the hospital, game over and the demo's end.
 public class LimitTests : GameTest
 {
     // Runs frames until the screen shows the text (at most `seconds`), clicking through any other

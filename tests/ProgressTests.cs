@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 16: skills, abilities, achievements and milestones.
+// Skills, abilities, achievements and milestones.
 public class ProgressTests : GameTest
 {
     // Runs the game a second at a time until the screen shows the text.
