@@ -161,7 +161,7 @@ public class LifeScene : SceneBase, MiniGameOwner
 
     /// <summary>
     /// gameController is taken from the singleton before StartScene, because nearly every method
-    /// dereferences it. If the singleton is missing, line 153 throws.
+    /// dereferences it. If the singleton is missing, the ShowLifeUI call throws.
     /// </summary>
     protected override void Start()
     {
@@ -931,7 +931,7 @@ public class LifeScene : SceneBase, MiniGameOwner
     {
         // This reads the schedule for the current absolute hour. When none exists a fallback
         // behavior is generated and inserted, and BehaviorWithoutSchedule can return null, in
-        // which case line 833 throws.
+        // which case the GetSerializedEndTime call throws.
         int timing = gameController.totalTime;
         curScheduleItem = gameController.scheduleManager.GetScheduleAt(timing);
 
