@@ -1699,8 +1699,7 @@ public class LifeUI : MonoBehaviour
 
     public void ShowBillInfo(Bill bill)
     {
-        string text = string.Format("{0}日の支払い予定\n{1} ￥{2:#,0}", bill.payDay, bill.name, bill.fee);
-        textBill.text = text;
+        textBill.text = string.Format("{0}日の支払い予定\n{1} ￥{2:#,0}", bill.payDay, bill.name, bill.fee);
         billPanel.Show();
     }
     public void HideBillInfo()

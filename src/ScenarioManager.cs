@@ -2124,8 +2124,7 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
         if (speed <= 0) return;
         // Speed is a percentage of the base rate: 200 gives a slideSpeed of 0.5, and values of
         // zero or below are ignored.
-        float nsp = 100.0f / speed;
-        this.gameController.uiManager.conversationUI.slideSpeed = nsp;
+        this.gameController.uiManager.conversationUI.slideSpeed = 100.0f / speed;
     }
 
     /// <summary>
