@@ -223,7 +223,7 @@ public class BehaviorUI : MonoBehaviour
 		SoundManager.PlaySelectButtonSE();
 		// Index 8 is the job button: it skips the category level and returns the job behavior
 		// directly.
-		if (index == 8)
+		if (index == (int)Behavior.CATEGORY.JOB)
 		{
 			selectedBehavior = SingletonMonoBehaviour<GameController>.Instance.behaviorManager.GetBehavior(Behavior.TYPE.JOB);
 			// Without a callback the job selection is stored but the window stays open.

@@ -41,7 +41,7 @@ public class Component : ScriptableObject {
     public Sprite icon;                  // アイコンに使う画像
 
     public Component() {
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
     }
     public virtual string GetDescription() {
         return description;

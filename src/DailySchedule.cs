@@ -24,7 +24,7 @@ public class DailySchedule
     public DailySchedule()
     {
         //UUID生成
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
     }
 
     public Behavior GetBehavior()

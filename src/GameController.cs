@@ -1120,7 +1120,7 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 
 		prevMoney = curMoney;
 		// Base income is payment times duration, halved. For example, 1000 × 8 / 2 = 4000.
-		int income = job.payment * job.duration / 2;
+		int income = job.payment * job.duration / TIMECELLS_IN_HOUR;
 		curMoney += income;
 
 		uiManager.ShowMoneyWindow(MoneyWindow.MODE.INCOME, income, prevMoney, curMoney, delegate ()
@@ -2762,11 +2762,11 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 	/// </summary>
 	public static string SerializedTimeToMonthWeekDayTimeToStrings(int serialized)
 	{
-		int tmp = serialized / TIMECELLS_IN_DAY;
+		int days = serialized / TIMECELLS_IN_DAY;
 		int time = serialized % TIMECELLS_IN_DAY;
 
-		int month = tmp / DAYS_IN_MONTH;
-		int day = tmp % DAYS_IN_MONTH;
+		int month = days / DAYS_IN_MONTH;
+		int day = days % DAYS_IN_MONTH;
 
 		return MonthWeekDayTimeToStrings(month, day, time);
 	}
@@ -2814,12 +2814,12 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 		minit = overHourRemains ? 30 : 0;
 	}
 	/// <summary>
-	/// time / 2 matches TIMECELLS_IN_HOUR. For example, 31 gives 15時30分.
+	/// For example, 31 gives 15時30分.
 	/// </summary>
 	public static string TimeToStrings(int time)
 	{
 		bool overHourRemains = time % TIMECELLS_IN_HOUR != 0;
-		string text = string.Format("{0}時", time / 2);
+		string text = string.Format("{0}時", time / TIMECELLS_IN_HOUR);
 		if (overHourRemains)
 		{
 			text += "30分";

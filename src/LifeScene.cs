@@ -165,7 +165,7 @@ public class LifeScene : SceneBase, MiniGameOwner
     /// </summary>
     protected override void Start()
     {
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
         base.Start();
 
         if (SingletonMonoBehaviour<GameController>.Instance != null)
@@ -2715,7 +2715,7 @@ public class LifeScene : SceneBase, MiniGameOwner
         gameController.prevMoney = gameController.curMoney;
         // Integer division halves the pay and truncates, for example payment 1001 for 3 hours
         // gives 1501.
-        int income = job.payment * length / 2;
+        int income = job.payment * length / GameController.TIMECELLS_IN_HOUR;
         gameController.curMoney += income;
         gameController.uiManager.ShowMoneyWindow(MoneyWindow.MODE.INCOME, income,
             gameController.prevMoney, gameController.curMoney, () => {

@@ -326,7 +326,7 @@ public class LifeUI : MonoBehaviour
         int hour = (curTime % GameController.TIMECELLS_IN_HALFDAY) / GameController.TIMECELLS_IN_HOUR;
         // Each cell is half an hour: odd cells are :30. offset (0..1) adds progress within the
         // cell, so 0.5 adds 15 minutes.
-        int minute = curTime % 2 > 0 ? 30 : 0;
+        int minute = curTime % GameController.TIMECELLS_IN_HOUR > 0 ? 30 : 0;
         minute += (int)(30 * offset);
 
         // Hour hand turns through a full circle per half day. The offset nudges it up to -15
@@ -337,7 +337,7 @@ public class LifeUI : MonoBehaviour
 
         // Minute hand sits at 0 or 180 degrees by cell parity. The offset sweeps it up to another
         // 180 degrees within the cell.
-        float longRot = curTime % 2 > 0 ? -180 : 0;
+        float longRot = curTime % GameController.TIMECELLS_IN_HOUR > 0 ? -180 : 0;
         float longOffset = offset * -180f;
         clockLong.localEulerAngles = new Vector3(0, 0, longRot + longOffset);
 

@@ -54,7 +54,7 @@ public class MilestoneManager : MonoBehaviour
 		switch( milestone.category )
 		{
 			case Milestone.CATEGORY.TIME:
-				reached = (gameController.totalTime - startTime) >= milestone.goal * GameController.TIMECELLS_IN_DAY / 24;
+				reached = (gameController.totalTime - startTime) >= milestone.goal * GameController.TIMECELLS_IN_HOUR;
 				break;
 			case Milestone.CATEGORY.MONEY:
 				reached = gameController.curMoney >= milestone.goal;

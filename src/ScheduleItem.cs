@@ -30,7 +30,7 @@ public class ScheduleItem
     public ScheduleItem()
     {
         //UUID生成
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
     }
 
     public Behavior GetBehavior()
@@ -122,7 +122,7 @@ public class ScheduleItem
     public ScheduleItem Clone()
     {
         ScheduleItem item = (ScheduleItem)MemberwiseClone();
-        item.ID = Utility.GetRandomIDNative(8);
+        item.ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
         return item;
     }
 

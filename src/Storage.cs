@@ -21,13 +21,13 @@ public class StorageItem
     public StorageItem()
     {
         //UUID生成
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
     }
 
     public StorageItem(Item item_, int count_, int date_)
     {
         //UUID生成
-        ID = Utility.GetRandomIDNative(8);
+        ID = Utility.GetRandomIDNative(GameController.ID_LENGTH);
 
         item = item_;
         count = count_;

@@ -22,7 +22,7 @@ public class BillTests : GameTest
     {
         gc.totalDay = gc.curDayInMonth = day;
         gc.curTime = 46;
-        gc.totalTime = day * 48 + 46;
+        gc.totalTime = day * GameController.TIMECELLS_IN_DAY + 46;
     }
 
     // The day before the first pay day announces the water bill; on the 10th it is paid.

@@ -71,10 +71,10 @@ public class LifeSceneTests : GameTest
     public void TimeRollsOverDaysAndMonths(int day, int cell, int cells, bool newDay, int month, int dayInMonth, int time)
     {
         gc.totalDay = day;
-        gc.curMonth = day / 30;
-        gc.curDayInMonth = day % 30;
+        gc.curMonth = day / GameController.DAYS_IN_MONTH;
+        gc.curDayInMonth = day % GameController.DAYS_IN_MONTH;
         gc.curTime = cell;
-        gc.totalTime = day * 48 + cell;
+        gc.totalTime = day * GameController.TIMECELLS_IN_DAY + cell;
         Behavior behavior = gc.behaviorManager.GetBehavior(Behavior.TYPE.MANGA);
         ScheduleItem yesterday = gc.scheduleManager.AddSchedule(day - 1, 47, day - 1, 47, behavior, out _);
         ScheduleItem today = gc.scheduleManager.AddSchedule(day, cell, day, cell, behavior, out _);
@@ -82,9 +82,9 @@ public class LifeSceneTests : GameTest
         Assert.Equal(newDay, cells == 1 ? gc.IncrementTime() : gc.AddTime(cells));
         Assert.Equal(month, gc.curMonth);
         Assert.Equal(dayInMonth, gc.curDayInMonth);
-        Assert.Equal(month * 30 + dayInMonth, gc.totalDay);
+        Assert.Equal(month * GameController.DAYS_IN_MONTH + dayInMonth, gc.totalDay);
         Assert.Equal(time, gc.curTime);
-        Assert.Equal(gc.totalDay * 48 + time, gc.totalTime);
+        Assert.Equal(gc.totalDay * GameController.TIMECELLS_IN_DAY + time, gc.totalTime);
         // Schedules before yesterday are dropped.
         Assert.Equal(!newDay, gc.scheduleManager.items.Contains(yesterday));
         Assert.Equal(cells == 1, gc.scheduleManager.items.Contains(today));

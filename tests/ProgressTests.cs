@@ -36,7 +36,7 @@ public class ProgressTests : GameTest
         Assert.True(EffectShown(UIEffect.EX_TYPE.GETSKILL));
         Assert.True(gc.behaviorManager.IsBehaviorOpened(Behavior.TYPE.MAKEUP));
         // The study ends with the hour it was learned in; the rest is off the schedule.
-        Assert.DoesNotContain(gc.scheduleManager.GetAllSchedulesInRange(gc.totalTime, gc.totalTime + 48),
+        Assert.DoesNotContain(gc.scheduleManager.GetAllSchedulesInRange(gc.totalTime, gc.totalTime + GameController.TIMECELLS_IN_DAY),
             i => i.behaviorType == Behavior.TYPE.SKILLSTUDY);
 
         Run("call SkillGetWindow OnClose\nwait 1");
@@ -111,7 +111,7 @@ public class ProgressTests : GameTest
     {
         NewGame();
         Assert.Equal(Milestone.TYPE.SPEND_24_HOURS, gc.curMilestone.type);
-        gc.milestoneManager.startTime -= 48;
+        gc.milestoneManager.startTime -= GameController.TIMECELLS_IN_DAY;
         WaitFor("milestoneWindow/textTitle: 目標達成！");
         Assert.True(EffectShown(UIEffect.EX_TYPE.MILESTONECOMPLETE));
         Run("call MilestoneWindow OnClose\nwait 1");

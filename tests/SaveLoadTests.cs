@@ -68,7 +68,7 @@ public class SaveLoadTests : GameTest
         Assert.Equal(saved, Snapshot(gc));
         Assert.NotNull(gc.jobManager.acceptedJobs[0].job);
         Assert.Equal(Skill.TYPE.PROGRAMMING, gc.skillManager.skillInfos[0].skill.type);
-        string clock = string.Format("{0:D2}:{1:D2} {2}", curTime % 24 / 2, curTime % 2 * 30, curTime < 24 ? "AM" : "PM");
+        string clock = string.Format("{0:D2}:{1:D2} {2}", curTime % GameController.TIMECELLS_IN_HALFDAY / GameController.TIMECELLS_IN_HOUR, curTime % GameController.TIMECELLS_IN_HOUR * 30, curTime < GameController.TIMECELLS_IN_HALFDAY ? "AM" : "PM");
         string screen = Screen();
         Assert.Contains("waitCommandWindow/textRemain", screen);
         Assert.Contains("textTime: " + clock, screen);

@@ -242,7 +242,7 @@ public class ScenarioTests : GameTest
     public void SkippedSceneLeavesNoPortrait()
     {
         NewGame();
-        gc.milestoneManager.startTime -= 48;
+        gc.milestoneManager.startTime -= GameController.TIMECELLS_IN_DAY;
         Assert.True(Engine.RunUntil(() => Screen().Contains("目標達成！"), 40));
         Run("call MilestoneWindow OnClose\nwait 2");
         Assert.Contains("やっほー！遊びに来たよ！", Line());

@@ -78,11 +78,11 @@ public class ScheduleTests : GameTest
         AddRoutine(Behavior.TYPE.SLEEPING, 46, 1, 1, "1000000");
 
         Assert.Equal(Behavior.TYPE.SLEEPING, Schedules.GetScheduleAt(46).behaviorType);
-        Assert.Equal(Behavior.TYPE.SLEEPING, Schedules.GetScheduleAt(48 + 1).behaviorType);
-        Assert.Null(Schedules.GetScheduleAt(48 + 2));
-        Assert.Null(Schedules.GetScheduleAt(48 + 46));
-        Assert.Equal(Behavior.TYPE.SLEEPING, Schedules.GetScheduleAt(7 * 48 + 47).behaviorType);
-        ScheduleItem item = Schedules.GetScheduleAt(7 * 48 + 46);
+        Assert.Equal(Behavior.TYPE.SLEEPING, Schedules.GetScheduleAt(GameController.TIMECELLS_IN_DAY + 1).behaviorType);
+        Assert.Null(Schedules.GetScheduleAt(GameController.TIMECELLS_IN_DAY + 2));
+        Assert.Null(Schedules.GetScheduleAt(GameController.TIMECELLS_IN_DAY + 46));
+        Assert.Equal(Behavior.TYPE.SLEEPING, Schedules.GetScheduleAt(7 * GameController.TIMECELLS_IN_DAY + 47).behaviorType);
+        ScheduleItem item = Schedules.GetScheduleAt(7 * GameController.TIMECELLS_IN_DAY + 46);
         Assert.Equal(4, item.GetLength());
     }
 
