@@ -161,11 +161,11 @@ public class BehaviorDescription : MonoBehaviour
         var requiredParam = behavior.GetRequiredParameter();
         if (requiredParam != null)
         {
-            float ratio = gameController.parameterManager.GetCurValueRatio(requiredParam.paramType) * 100.0f;
+            float percent = gameController.parameterManager.GetCurValueRatio(requiredParam.paramType) * 100.0f;
             descRequired.text = BehaviorManager.RequiredParameterTextByCategory(requiredParam);
             // The current value as a ratio times 100 is compared to the required value, treated as
             // a percent: red when it is below.
-            descRequired.color = (ratio >= requiredParam.value) ? Color.white : Color.red;
+            descRequired.color = (percent >= requiredParam.value) ? Color.white : Color.red;
         }
         else
         {

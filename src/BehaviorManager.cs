@@ -379,11 +379,11 @@ public class BehaviorManager : MonoBehaviour
         // Parameter-driven suggestions appear only at 50% motivation or more.
         if (gameController.parameterManager.GetCurValueRatio(Parameter.TYPE.MOTIVATION) >= 0.5)
         {
-            Parameter[] parameterControls = gameController.parameterManager.GetParameterWithMinusValue();
-            if (parameterControls != null && parameterControls.Length > 0)
+            Parameter[] parameters = gameController.parameterManager.GetParameterWithMinusValue();
+            if (parameters != null && parameters.Length > 0)
             {
                 // 属性値ごとに行動がある場合追加
-                foreach (var parameter in parameterControls)
+                foreach (var parameter in parameters)
                 {
                     Behavior.TYPE type = GetBehaviorForParameter(parameter);
                     if (type != Behavior.TYPE.NONE)

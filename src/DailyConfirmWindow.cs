@@ -158,17 +158,17 @@ public class DailyConfirmWindow : MonoBehaviour
         // while isArbeit is set.
         toggleWeekday.interactable = !isArbeit;
 
-        bool v = true;
+        bool allDaysOn = true;
         for (int i = 0; i < 7; i++)
         {
             daysOn[i] = weekdays[i];
             toggleDays[i].isOn = weekdays[i];
             toggleDays[i].interactable = !isArbeit;
-            // v stays true only when all seven days are on. The toggle is then off, meaning "every
+            // allDaysOn stays true only when all seven days are on. The toggle is then off, meaning "every
             // day".
-            if (!weekdays[i]) { v = false; }
+            if (!weekdays[i]) { allDaysOn = false; }
         }
-        toggleWeekday.isOn = !v;
+        toggleWeekday.isOn = !allDaysOn;
         // Called directly so daysBase matches the toggle without a user click. This also plays a
         // click sound, or the negative sound when isArbeit.
         OnToggleWeekday();
@@ -232,19 +232,19 @@ public class DailyConfirmWindow : MonoBehaviour
         
         toggleWeekday.interactable = !isArbeit;
 
-        // The meaning is reversed from the ScheduleItem form: v becomes true when any day is off,
+        // The meaning is reversed from the ScheduleItem form: anyDayOff becomes true when any day is off,
         // so weekday selection is on. daysBase is set here instead of through OnToggleWeekday, so
         // no sound plays.
-        bool v = false;
+        bool anyDayOff = false;
         for (int i = 0; i < 7; i++)
         {
             daysOn[i] = curDailySchedule.weekDays[i];
             toggleDays[i].isOn = daysOn[i];
             toggleDays[i].interactable = !isArbeit;
-            if (!daysOn[i]) { v = true; }
+            if (!daysOn[i]) { anyDayOff = true; }
         }
 
-        specifyWeekday = v;
+        specifyWeekday = anyDayOff;
         toggleWeekday.isOn = specifyWeekday;
         daysBase.SetActive(specifyWeekday);
         

@@ -1275,9 +1275,9 @@ public class GameController : SingletonMonoBehaviour<GameController>, global::Fa
 			LifeScene lifeScene = FindLifeScene();
 			if (lifeScene != null)
 			{
-				foreach (ParameterChangeItem item2 in parameterChangeItems)
+				foreach (ParameterChangeItem changeItem in parameterChangeItems)
 				{
-					Parameter.TYPE type = item2.parameter.type;
+					Parameter.TYPE type = changeItem.parameter.type;
 					switch (type)
 					{
 						case Parameter.TYPE.LIVING_MESS:

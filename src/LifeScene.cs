@@ -505,8 +505,8 @@ public class LifeScene : SceneBase, MiniGameOwner
                         }
                         else
                         {
-                            float spd = Utility.EaseOut2(animationTimer / ANIME_SLIDE_DURATION);
-                            animeBase.localPosition = Vector3.Lerp(animeStartPos, animeFixPos, spd);
+                            float easedRatio = Utility.EaseOut2(animationTimer / ANIME_SLIDE_DURATION);
+                            animeBase.localPosition = Vector3.Lerp(animeStartPos, animeFixPos, easedRatio);
                         }
                         break;
                     case ANIMATION_STATE.HIDING:
@@ -526,8 +526,8 @@ public class LifeScene : SceneBase, MiniGameOwner
                         }
                         else
                         {
-                            float spd = Utility.EaseIn2(animationTimer / ANIME_SLIDE_DURATION);
-                            animeBase.localPosition = Vector3.Lerp(animeFixPos, animeEndPos, spd);
+                            float easedRatio = Utility.EaseIn2(animationTimer / ANIME_SLIDE_DURATION);
+                            animeBase.localPosition = Vector3.Lerp(animeFixPos, animeEndPos, easedRatio);
                         }
                         break;
                 }

@@ -967,12 +967,12 @@ public class LifeUI : MonoBehaviour
             return;
         }
 
-        GameObject prefab = Instantiate(parameterBubblePrefab);
-        ParameterBubble paramBubble = prefab.GetComponent<ParameterBubble>();
-        prefab.transform.SetParent(bubbleBase, false);
+        GameObject bubbleObj = Instantiate(parameterBubblePrefab);
+        ParameterBubble paramBubble = bubbleObj.GetComponent<ParameterBubble>();
+        bubbleObj.transform.SetParent(bubbleBase, false);
         // Placed after parenting with worldPositionStays false, so the world position from
         // GetMeterPos applies.
-        prefab.transform.position = GetMeterPos(parameter.type);
+        bubbleObj.transform.position = GetMeterPos(parameter.type);
         paramBubbles.Add(paramBubble);
 
         paramBubble.Show(parameter, value, setValue, () =>
@@ -1011,9 +1011,9 @@ public class LifeUI : MonoBehaviour
     }
     public void ShowXpBubble(int value)
     {
-        GameObject prefab = Instantiate(xpBubblePrefab);
-        XPBubble xpBubble = prefab.GetComponent<XPBubble>();
-        prefab.transform.SetParent(xpBase, false);
+        GameObject bubbleObj = Instantiate(xpBubblePrefab);
+        XPBubble xpBubble = bubbleObj.GetComponent<XPBubble>();
+        bubbleObj.transform.SetParent(xpBase, false);
         xpBubbles.Add(xpBubble);
 
         xpBubble.Show(value, () =>
@@ -1479,8 +1479,8 @@ public class LifeUI : MonoBehaviour
         {
             string text = GameController.SerializedTimeToMonthWeekDayTimeToStrings(result);
 
-            string text2 = job.name + "に採用されました\n最初の出勤日時は" + text + "です";
-            gameController.uiManager.ShowMessageWindow(text2, () => {
+            string message = job.name + "に採用されました\n最初の出勤日時は" + text + "です";
+            gameController.uiManager.ShowMessageWindow(message, () => {
 
                 // The first successful hire also unlocks the daily schedule and runs a scenario
                 // before the pause ends.

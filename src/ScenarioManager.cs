@@ -1609,11 +1609,11 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
                 int compareValue = int.Parse(compareTo);
                 return value == compareValue;
             case Variable.VALUE_TYPE.FLAG:
-                bool value1 = variable.GetFlagValue();
+                bool flagValue = variable.GetFlagValue();
                 // A flag equals the compare text only when both are on, or both are off. Any text
                 // other than VariableFlag.ON_TEXT counts as off.
-                bool compareValue1 = compareTo.Equals(VariableFlag.ON_TEXT);
-                return value1 == compareValue1;
+                bool compareFlag = compareTo.Equals(VariableFlag.ON_TEXT);
+                return flagValue == compareFlag;
             case Variable.VALUE_TYPE.TEXT:
                 return variable.GetTextValue().Equals(compareTo);
         }
@@ -1639,9 +1639,9 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
                 int compareValue = int.Parse(compareTo);
                 return value != compareValue;
             case Variable.VALUE_TYPE.FLAG:
-                bool value1 = variable.GetFlagValue();
-                bool compareValue1 = compareTo.Equals(VariableFlag.ON_TEXT);
-                return value1 != compareValue1;
+                bool flagValue = variable.GetFlagValue();
+                bool compareFlag = compareTo.Equals(VariableFlag.ON_TEXT);
+                return flagValue != compareFlag;
             case Variable.VALUE_TYPE.TEXT:
                 return !variable.GetTextValue().Equals(compareTo);
         }
@@ -2088,11 +2088,11 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
         string mouthID = GetArgumentString(args, 3);
 
         CharaParam.TYPE charaType = GetCharaTypeByID(charaID);
-        ConversationFigure.EYEBROW_TYPE type1 = GetEyebrowTypeByID(eyebrowID);
-        ConversationFigure.EYE_TYPE type2 = GetEyeTypeByID(eyeID);
-        ConversationFigure.MOUTH_TYPE type3 = GetMouthTypeByID(mouthID);
+        ConversationFigure.EYEBROW_TYPE eyebrowType = GetEyebrowTypeByID(eyebrowID);
+        ConversationFigure.EYE_TYPE eyeType = GetEyeTypeByID(eyeID);
+        ConversationFigure.MOUTH_TYPE mouthType = GetMouthTypeByID(mouthID);
 
-        uiManager.conversationUI.SetFaceParts(charaType, type1, type2, type3);
+        uiManager.conversationUI.SetFaceParts(charaType, eyebrowType, eyeType, mouthType);
     }
 
     /// <summary>
@@ -2464,8 +2464,8 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
     /// </summary>    
     private void Func_SetSystemDialog(string[] args)
     {
-        bool flag = GetArgumentBool(args, 0);
-        uiManager.conversationUI.dialogBox.SetSystemDialog(flag);
+        bool isSystemDialog = GetArgumentBool(args, 0);
+        uiManager.conversationUI.dialogBox.SetSystemDialog(isSystemDialog);
     }
 
     /// <summary>
@@ -2473,8 +2473,8 @@ public class ScenarioManager : MonoBehaviour, FadeOwner
     /// </summary>    
     private void Func_DialogThroughEvent(string[] args)
     {
-        bool flag = GetArgumentBool(args, 0);
-        uiManager.conversationUI.dialogBox.SetThroughEvent(flag);
+        bool throughEvent = GetArgumentBool(args, 0);
+        uiManager.conversationUI.dialogBox.SetThroughEvent(throughEvent);
     }
 
     /// <summary>

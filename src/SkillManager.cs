@@ -246,9 +246,9 @@ public class SkillManager : MonoBehaviour
 		if( num<=0 ) return;
 		for( int i=0; i<num; ++i )
 		{
-			SkillInfo skill = new SkillInfo();
-			skill.CopyFrom( src[i] );
-			skillInfos.Add( skill );
+			SkillInfo skillInfo = new SkillInfo();
+			skillInfo.CopyFrom( src[i] );
+			skillInfos.Add( skillInfo );
 		}
 	}
 }
