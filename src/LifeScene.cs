@@ -65,6 +65,7 @@ public class LifeScene : SceneBase, MiniGameOwner
     private float animationTimer;                               //アニメのスライド表示で使うタイマー
     private bool isBGChanging;                                  //背景がフェードを伴って切り替わり中
     private float fadeBGTimer;                                  //背景のフェード切り替え中のタイマー
+    private bool isWaitExpired;                                 //一時停止中に待機が終わった
 
     /// <summary>
     /// StoreState saves state, phase and timer here and RestoreState puts them back. A nested
@@ -326,6 +327,12 @@ public class LifeScene : SceneBase, MiniGameOwner
             return;
         }
 
+        if (isWaitExpired)
+        {
+            isWaitExpired = false;
+            if (state == STATE.WAIT_COMMAND) StartPhase();
+        }
+
         switch (state)
         {
             // This is the wait mode countdown. On expiry the scene only opens the command window,
@@ -561,6 +568,13 @@ public class LifeScene : SceneBase, MiniGameOwner
      */
     public void OnWaitExpired()
     {
+        // The wait window can finish closing under a menu's pause, whose end restores WAIT_COMMAND.
+        // The phase then starts in Update once the pause is over.
+        if (paused)
+        {
+            isWaitExpired = true;
+            return;
+        }
         StartPhase();
     }
 

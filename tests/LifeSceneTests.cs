@@ -62,6 +62,15 @@ public class LifeSceneTests : GameTest
         Assert.Equal(Behavior.TYPE.MUSCLEBUILD, gc.curBehavior.type);
     }
 
+    // A menu opened while the wait window closes holds the behavior until it closes.
+    [Fact]
+    public void MenuOpenedAsTheWaitWindowClosesLetsTheBehaviorRun()
+    {
+        NewGame();
+        Run("wait 4.8\ncall LifeUI OnStorageButton\nwait 1\ncall ItemUI OnCancel\nwait 30");
+        Assert.Contains("textTime: 08:", Screen());
+    }
+
     // From day d at cell c, one cell (IncrementTime) or several (AddTime).
     [Theory]
     [InlineData(5, 46, 1, false, 0, 5, 47)]
